@@ -1,0 +1,141 @@
+using Microsoft.Win32;
+using System.Collections.Generic;
+
+
+namespace Zentadex
+{	
+	internal class BusyLightRegistry
+	{
+		const string regString = "Software\\Busylight";
+		const string regStringPolicy = "Software\\Policies\\Busylight";
+		
+	    private static object GetValue(string name, object defaultvalue)
+	    {
+	   	    // An empty subkey yields a path ending in a backslash, which is opened as the base
+	   	    // key.
+	   	    return GetValue("", name, defaultvalue);
+	    }
+        /// <summary>
+        /// Lookup order is HKLM policy, HKCU policy, HKCU settings, HKLM settings; the first
+        /// non-null value wins, so a machine policy overrides any user choice.
+        /// </summary>
+        private static object GetValue(string subkey, string name, object defaultvalue)
+        {
+            object value = null;
+            try
+            {
+                RegistryKey skay = Registry.LocalMachine.OpenSubKey(regStringPolicy + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                if (skay != null)
+                    value = skay.GetValue(name);
+                if (value == null)
+                {
+                    skay = Registry.CurrentUser.OpenSubKey(regStringPolicy + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                    if (skay != null)
+                        value = skay.GetValue(name);
+                }
+            }
+            catch (System.Exception e) { Logger.WriteLine("Busylight: Exception accessing policy registry:" + e); }
+            // A policy read failure is only logged, and the plain settings are still tried.
+            try
+            {
+                if (value == null)
+                {
+                    RegistryKey skay = Registry.CurrentUser.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                    if (skay != null)
+                        value = skay.GetValue(name);
+                }
+                if (value == null)
+                {
+                    RegistryKey skay = Registry.LocalMachine.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                    if (skay != null)
+                        value = skay.GetValue(name);
+                }
+            }
+            catch { Logger.WriteLine("Busylight: Exception accessing HKCU/HKLM registry "); }
+            // A missing value anywhere falls back to the caller's default, which may itself be
+            // null.
+            if (value == null)
+                value = defaultvalue;
+
+            return value;
+        }
+
+        public static string GetStringValue(string name)
+        {
+            return (string)GetValue(name, "");
+        }
+
+        public static string GetStringValue(string name, string defaultvalue)
+        {
+            return (string)GetValue(name, defaultvalue);
+        }
+
+        public static int GetDwordValue(string name)
+        {
+            // The cast throws if the stored value is not a DWORD, such as a string value.
+            return (int)GetValue(name, 0);
+        }
+
+        public static int GetDwordValue(string name, int defaultvalue)
+        {
+            return (int)GetValue(name, defaultvalue);
+        }
+
+        public static int GetDwordValue(string subkey, string name)
+        {
+            return (int)GetValue(subkey, name, 0);
+        }
+
+        public static int GetDwordValue(string subkey, string name, int defaultValue)
+        {
+            return (int)GetValue(subkey, name, defaultValue);
+        }
+
+        public static List<string> GetStringList(string name)
+        {
+            List<string> returnList = new List<string>();
+            object objValue = GetValue(name, null);
+
+            if (objValue != null)
+            {
+                // Assumes a multi-string value; any other stored type makes this cast throw.
+                string[] currentArray = (string[])objValue;
+                for (int i = 0; i < currentArray.Length; i++)
+                {
+                    returnList.Add(currentArray[i]);
+                }
+            }
+            return returnList;
+        }
+
+        public static void SetStringValue(string name, string value)
+        {
+            // CreateSubKey makes the base key when absent, so the first write always succeeds.
+            RegistryKey skay = Registry.CurrentUser.CreateSubKey(regString);
+            skay.SetValue(name, value, RegistryValueKind.String);
+        }
+
+        public static void SetDwordValue(string name, int value)
+        {
+            RegistryKey skay = Registry.CurrentUser.CreateSubKey(regString);
+            skay.SetValue(name, value, RegistryValueKind.DWord);
+        }
+
+        public static void SetDwordValue(string subkey, string name, int value)
+        {
+            // Unlike the base key writes, this opens an existing subkey only; if it is absent the
+            // key is null and SetValue throws.
+            RegistryKey skay = Registry.CurrentUser.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+            skay.SetValue(name, value, RegistryValueKind.DWord);
+        }
+
+        public static void SetStringListValue(string name, string[] value)
+        {
+            // Opens rather than creates the base key, so writing a list before any other setting
+            // throws.
+            RegistryKey skay = Registry.CurrentUser.OpenSubKey(regString, RegistryKeyPermissionCheck.ReadWriteSubTree);
+            skay.SetValue(name, value, RegistryValueKind.MultiString);
+        }
+
+    }
+}
