@@ -282,7 +282,7 @@ namespace Zentadex
             }
             set
             {
-                Registry.SetDwordValue(@"TeamsUISleepime", value);
+                Registry.SetDwordValue(@"TeamsUISleeptime", value);
             }
         }
         internal static int GraphPollSleeptime

@@ -9,6 +9,11 @@ using Microsoft.Win32;
 namespace Zentadex
 {
     /// <summary>
+    /// The lowest key a lookup reaches; LocalMachine means the whole order, policies to machine.
+    /// </summary>
+    enum RegistryBase { LocalMachine }
+
+    /// <summary>
     /// Reads settings from policy keys first, then user and machine keys, and writes only to the
     /// user key.
     /// </summary>
@@ -400,6 +405,15 @@ namespace Zentadex
         public static int GetDword(int defaultValue, [System.Runtime.CompilerServices.CallerMemberName] string key = "")
         {
             return Registry.GetDwordValue(key, defaultValue);
+        }
+
+        /// <summary>
+        /// Reads the named value through the whole lookup order, down to the given base (the
+        /// machine key), with 0 as the default; so a value written by SetDword reads back.
+        /// </summary>
+        public static int GetDword(RegistryBase lowestBase, string key)
+        {
+            return Registry.GetDwordValue(key, 0);
         }
 
         public static void SetDword(int newValue, [System.Runtime.CompilerServices.CallerMemberName] string key = "")

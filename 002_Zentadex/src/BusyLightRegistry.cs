@@ -24,12 +24,12 @@ namespace Zentadex
             object value = null;
             try
             {
-                RegistryKey skay = Registry.LocalMachine.OpenSubKey(regStringPolicy + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                RegistryKey skay = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regStringPolicy + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
                 if (skay != null)
                     value = skay.GetValue(name);
                 if (value == null)
                 {
-                    skay = Registry.CurrentUser.OpenSubKey(regStringPolicy + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                    skay = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regStringPolicy + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
                     if (skay != null)
                         value = skay.GetValue(name);
                 }
@@ -40,13 +40,13 @@ namespace Zentadex
             {
                 if (value == null)
                 {
-                    RegistryKey skay = Registry.CurrentUser.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                    RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
                     if (skay != null)
                         value = skay.GetValue(name);
                 }
                 if (value == null)
                 {
-                    RegistryKey skay = Registry.LocalMachine.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                    RegistryKey skay = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
                     if (skay != null)
                         value = skay.GetValue(name);
                 }
@@ -111,13 +111,13 @@ namespace Zentadex
         public static void SetStringValue(string name, string value)
         {
             // CreateSubKey makes the base key when absent, so the first write always succeeds.
-            RegistryKey skay = Registry.CurrentUser.CreateSubKey(regString);
+            RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString);
             skay.SetValue(name, value, RegistryValueKind.String);
         }
 
         public static void SetDwordValue(string name, int value)
         {
-            RegistryKey skay = Registry.CurrentUser.CreateSubKey(regString);
+            RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString);
             skay.SetValue(name, value, RegistryValueKind.DWord);
         }
 
@@ -125,7 +125,7 @@ namespace Zentadex
         {
             // Unlike the base key writes, this opens an existing subkey only; if it is absent the
             // key is null and SetValue throws.
-            RegistryKey skay = Registry.CurrentUser.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+            RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
             skay.SetValue(name, value, RegistryValueKind.DWord);
         }
 
@@ -133,7 +133,7 @@ namespace Zentadex
         {
             // Opens rather than creates the base key, so writing a list before any other setting
             // throws.
-            RegistryKey skay = Registry.CurrentUser.OpenSubKey(regString, RegistryKeyPermissionCheck.ReadWriteSubTree);
+            RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regString, RegistryKeyPermissionCheck.ReadWriteSubTree);
             skay.SetValue(name, value, RegistryValueKind.MultiString);
         }
 

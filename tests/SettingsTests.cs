@@ -1,0 +1,106 @@
+using System;
+using System.Globalization;
+using System.Threading;
+using Busylight;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Zentadex.Tests
+{
+    public class SettingsTests : TestRegistry
+    {
+        [Fact]
+        public void PolicyValueWinsAndIsReadOnly()
+        {
+            Set(RegistryHive.CurrentUser, Settings, "Volume", 50);
+            Set(RegistryHive.LocalMachine, Policies, "Volume", 25);
+            Assert.Equal(25, Registry.GetDwordValue("Volume", 75, out bool readOnly));
+            Assert.True(readOnly);
+        }
+
+        [Fact]
+        public void UserValueBeatsMachineValueAndMissingGivesDefault()
+        {
+            Set(RegistryHive.LocalMachine, Settings, "Volume", 25);
+            Assert.Equal(25, Registry.GetDwordValue("Volume", 75, out bool readOnly));
+            Assert.False(readOnly);
+            Registry.SetDwordValue("Volume", 50);
+            Assert.Equal(50, Registry.GetDwordValue("Volume", 75));
+            Assert.Equal(75, Registry.GetDwordValue("Busy", "Red", 75));
+        }
+
+        [Fact]
+        public void NotificationModesDefaultToOnAndReadBack()
+        {
+            Assert.Equal(NotificationMode.on, Config.CallNotificationMode);
+            Config.CallNotificationMode = NotificationMode.onlyIdle;
+            Assert.Equal(NotificationMode.onlyIdle, Config.CallNotificationMode);
+            Assert.False(Config.CallNotificationMode_Readonly);
+            Set(RegistryHive.LocalMachine, Policies, "CallNotificationMode", (int)NotificationMode.off);
+            Assert.Equal(NotificationMode.off, Config.CallNotificationMode);
+            Assert.True(Config.CallNotificationMode_Readonly);
+        }
+
+        [Fact]
+        public void ConfigurationSettersStoreOutOfRangeColoursAsZeroAndLowBrightnessAsUnset()
+        {
+            BusyLightConfig.Busy_Red = 150;
+            Assert.Equal(0, BusyLightConfig.Busy_Red);
+            BusyLightConfig.Busy_Red = 60;
+            Assert.Equal(60, BusyLightConfig.Busy_Red);
+            BusyLightConfig.DefaultBrightness = 2;
+            Assert.Equal(-1, Get(RegistryHive.CurrentUser, Settings, "DefaultBrightness"));
+            BusyLightConfig.TeamsUIPollSleeeptime = 4000;
+            Assert.Equal(4000, BusyLightConfig.TeamsUIPollSleeeptime);
+            BusyLightConfig.TeamsUIPollSleeeptime = 500;
+            Assert.Equal(1000, BusyLightConfig.TeamsUIPollSleeeptime);
+        }
+
+        private static BusyLightConfig_NEW NewConfig() => (BusyLightConfig_NEW)Activator.CreateInstance(typeof(BusyLightConfig_NEW), true);
+
+        [Fact]
+        public void ConfigBaseWritesOnlyBrightnessZeroToTwoAndNotUnderPolicy()
+        {
+            var config = NewConfig();
+            config.DefaultBrightness = 3;
+            Assert.Null(Get(RegistryHive.CurrentUser, Settings, "DefaultBrightness"));
+            config.DefaultBrightness = 2;
+            Assert.Equal(2, NewConfig().DefaultBrightness);
+
+            Set(RegistryHive.CurrentUser, Policies, "DefaultBrightness", 1);
+            var locked = NewConfig();
+            locked.DefaultBrightness = 0;
+            Assert.Equal(1, locked.DefaultBrightness);
+            Assert.True(locked.RO_DefaultBrightness);
+        }
+
+        [Fact]
+        public void ConfigBaseColoursAreCappedAndLockedByAnyPolicyChannel()
+        {
+            Set(RegistryHive.CurrentUser, Settings + @"\Busy", "Red", 255);
+            var config = NewConfig();
+            Assert.Equal("100,0,0", config.Busy.ToString());
+
+            Set(RegistryHive.LocalMachine, Policies + @"\Free", "Green", 40);
+            var locked = NewConfig();
+            locked.Free = new BusylightColor { RedRgbValue = 10 };
+            Assert.Equal("0,40,0", locked.Free.ToString());
+            Assert.True(locked.RO_Free);
+        }
+
+        [Fact]
+        public void LocalizationFollowsUILanguageAndFallsBackToEnglish()
+        {
+            Assert.Equal("Angeschlossene Geräte:", LocalizationUtil.GetLocString(LocalizationUtil.LocString.ConnectedDevices, "de"));
+            Assert.Equal("Connected devices:", LocalizationUtil.GetLocString(LocalizationUtil.LocString.ConnectedDevices, "xx"));
+            Assert.Equal("Connected devices:", LocalizationUtil.GetLocString(LocalizationUtil.LocString.ConnectedDevices, "DE"));
+            var culture = Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-AT");
+                Assert.Equal("Angeschlossene Geräte:", LocalizationUtil.GetLocString(LocalizationUtil.LocString.ConnectedDevices));
+            }
+            finally { Thread.CurrentThread.CurrentUICulture = culture; }
+        }
+    }
+}
