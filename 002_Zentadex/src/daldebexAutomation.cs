@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Automation;
 using System.Windows.Automation.Text;
+using Zentadex.OLD;
 
 
 namespace Zentadex

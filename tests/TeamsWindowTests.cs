@@ -1,0 +1,76 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace Zentadex.Tests
+{
+    public class TeamsWindowTests : TestRegistry
+    {
+        /// <summary>
+        /// Starts a copy of sleep under the given name, so the process list shows that name.
+        /// </summary>
+        private static Process StartNamed(string name)
+        {
+            string path = Path.Combine(Path.GetTempPath(), name);
+            File.Copy("/bin/sleep", path, true);
+            return Process.Start(new ProcessStartInfo(path, "30") { UseShellExecute = false });
+        }
+
+        [Fact]
+        public void ProcessWatcherSeesAProcessUpAndItsExitOnce()
+        {
+            Assert.False(new ProcessWatcher("zdx-absent").IsProcessUp);
+
+            var first = StartNamed("zdxwatch");
+            var second = StartNamed("zdxwatch");
+            var watcher = new ProcessWatcher("zdxwatch");
+            int exits = 0;
+            string exitedName = null;
+            watcher.ProcessExited += (s, name) => { exits++; exitedName = name; };
+            watcher.Initialize();
+            Assert.True(watcher.IsProcessUp);
+
+            first.Kill();
+            first.WaitForExit();
+            Thread.Sleep(500);
+            Assert.Equal(0, exits);
+            second.Kill();
+            second.WaitForExit();
+            for (int i = 0; i < 50 && exits == 0; i++) Thread.Sleep(100);
+            Thread.Sleep(300);
+            Assert.Equal(1, exits);
+            Assert.Equal("zdxwatch", exitedName);
+            Assert.False(watcher.IsProcessUp);
+        }
+
+        [Fact]
+        public void GUIClientRaisesNothingWhileTeamsIsAbsent()
+        {
+            Registry.SetDwordValue("UseTeamsGUIInfo", 1);
+            int events = 0;
+            Action<PresenceStates> presence = _ => events++;
+            Action<NotificationType> toast = _ => events++;
+            Action<bool> chat = _ => events++;
+            daldebexGUIClient.OnPresenceChanged += presence;
+            daldebexGUIClient.OnIncomingCall_NewTeams += toast;
+            daldebexGUIClient.OnIncomingChat += chat;
+            var client = new daldebexGUIClient();
+            try
+            {
+                client.Start();
+                Thread.Sleep(1500);
+                client.Stop();
+                Assert.Equal(0, events);
+                Assert.Equal(PresenceStates.unknown, client.GetPresenceState());
+            }
+            finally
+            {
+                daldebexGUIClient.OnPresenceChanged -= presence;
+                daldebexGUIClient.OnIncomingCall_NewTeams -= toast;
+                daldebexGUIClient.OnIncomingChat -= chat;
+            }
+        }
+    }
+}
