@@ -9,13 +9,13 @@ namespace Zentadex.Tests
     public class TeamsWindowTests : TestRegistry
     {
         /// <summary>
-        /// Starts a copy of sleep under the given name, so the process list shows that name.
+        /// A copy of sleep under the chosen name, so the process list shows that name.
         /// </summary>
-        private static Process StartNamed(string name)
+        private static readonly string SleepCopy = Path.Combine(Path.GetTempPath(), "zdxwatch");
+
+        private static Process StartNamed()
         {
-            string path = Path.Combine(Path.GetTempPath(), name);
-            File.Copy("/bin/sleep", path, true);
-            return Process.Start(new ProcessStartInfo(path, "30") { UseShellExecute = false });
+            return Process.Start(new ProcessStartInfo(SleepCopy, "30") { UseShellExecute = false });
         }
 
         [Fact]
@@ -23,8 +23,9 @@ namespace Zentadex.Tests
         {
             Assert.False(new ProcessWatcher("zdx-absent").IsProcessUp);
 
-            var first = StartNamed("zdxwatch");
-            var second = StartNamed("zdxwatch");
+            if (!File.Exists(SleepCopy)) File.Copy("/bin/sleep", SleepCopy);
+            var first = StartNamed();
+            var second = StartNamed();
             var watcher = new ProcessWatcher("zdxwatch");
             int exits = 0;
             string exitedName = null;
