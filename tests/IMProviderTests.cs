@@ -113,15 +113,18 @@ namespace Zentadex.Tests
         [Fact]
         public void TeamsSettingsDialogMakesTeamsTheDefaultIMApp()
         {
-            using (var dialog = new frmTeamsSettings())
+            OnUIThread(() =>
             {
-                var info = (Label)typeof(frmTeamsSettings).GetField("lblInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
-                Assert.Equal(Properties.Resources.TeamsNotSelected, info.Text);
-                typeof(frmTeamsSettings).GetMethod("btnSetDefault_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, EventArgs.Empty });
-                Assert.Equal("MsTeams", OfficeIMClient.DefaultIMApp);
-                Assert.Equal(Properties.Resources.DefaultIMChanged, info.Text);
-            }
-            using (var details = new frmShowConfigDetails()) { }
+                using (var dialog = new frmTeamsSettings())
+                {
+                    var info = (Label)typeof(frmTeamsSettings).GetField("lblInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    Assert.Equal(Properties.Resources.TeamsNotSelected, info.Text);
+                    typeof(frmTeamsSettings).GetMethod("btnSetDefault_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, EventArgs.Empty });
+                    Assert.Equal("MsTeams", OfficeIMClient.DefaultIMApp);
+                    Assert.Equal(Properties.Resources.DefaultIMChanged, info.Text);
+                }
+                using (new frmShowConfigDetails()) { }
+            });
         }
     }
 }

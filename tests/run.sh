@@ -1,10 +1,11 @@
 #!/usr/bin/env bash
 # Builds the program, its stand-ins and the tests, then runs the tests under Mono with a display
-# and a registry of their own; the last line reads "N passed, N failed".
+# and a home and registry of their own; the last line reads "N passed, N failed".
 cd "$(dirname "$0")/.." || exit 1
 dotnet build tests/Zentadex.Tests.csproj -nologo -v q || exit 1
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
-export MONO_REGISTRY_PATH=$(mktemp -d) MONO_IOMAP=all
+export HOME=$(mktemp -d) MONO_IOMAP=all
+export MONO_REGISTRY_PATH=$HOME/registry
 out=$(mktemp) displayfile=$(mktemp)
 # Xvfb writes its display number once it is ready.
 Xvfb -displayfd 3 -screen 0 1280x1024x24 -nolisten tcp 3>"$displayfile" 2>/dev/null &
@@ -12,7 +13,7 @@ xvfb=$!
 for i in $(seq 50); do [ -s "$displayfile" ] && break; sleep 0.1; done
 export DISPLAY=:$(cat "$displayfile")
 mono "$packages/xunit.runner.console/2.9.3/tools/net452/xunit.console.exe" \
-  tests/bin/Debug/net48/Zentadex.Tests.dll -noshadow -parallel none 2>&1 | tee "$out"
+  tests/bin/Debug/net48/Zentadex.Tests.dll -noshadow -noappdomain -parallel none 2>&1 | tee "$out"
 kill $xvfb
 summary=$(grep -E "^ *=== TEST EXECUTION SUMMARY ===" -A 3 "$out" | grep -oE "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+" | tail -1)
 total=$(echo "$summary" | sed -E 's/Total: ([0-9]+).*/\1/')

@@ -2110,7 +2110,7 @@ namespace Zentadex
 
     private void notifyIcon1_Click(object sender, EventArgs e)
     {
-      if (((MouseEventArgs)e).Button == MouseButtons.Left)
+      if ((e as MouseEventArgs)?.Button == MouseButtons.Left)
       {
         // NotifyIcon opens its context menu only on right click. This calls the non-public
         // ShowContextMenu method by reflection so a left click opens it too.
