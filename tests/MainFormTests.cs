@@ -251,6 +251,23 @@ namespace Zentadex.Tests
         }
 
         [Fact]
+        public void AMissedCallFlashesUntilThePointerMoves()
+        {
+            WithForm(() =>
+            {
+                GUIPresence(PresenceStates.available);
+                Call("GUIClient_OnIncomingCall_NewTeams", NotificationType.IncomingCall);
+                Call("GUIClient_OnIncomingCall_NewTeams", NotificationType.None);
+                Pump(200);
+                Assert.Contains("ColorWithFlash [Available] default=0,100,0 flash default=0,0,100", Light());
+                Cursor.Position = new System.Drawing.Point(Cursor.Position.X + 40, Cursor.Position.Y + 40);
+                Pump(500);
+                Assert.False(BusyLight.MissedSignalling);
+                Assert.Contains("Light [Available] default=0,100,0", Light());
+            });
+        }
+
+        [Fact]
         public void BusyLightDimsByBrightness()
         {
             WithForm(() =>

@@ -5,9 +5,9 @@ using System;
 
 namespace FlaUI.Core.Definitions
 {
-    public enum TreeScope { Element = 1, Children = 2, Descendants = 4, Subtree = 7 }
+    public enum TreeScope { Children = 2 }
 
-    public enum ControlType { Unknown, Group }
+    public enum ControlType { Group = 16 }
 }
 
 namespace FlaUI.Core.Exceptions

@@ -13,7 +13,7 @@ namespace Microsoft.Office.Uc
         ucPresenceAttributionString = 3
     }
 
-    public enum ContactSubscriptionRefreshRate { ucSubscriptionRefreshRateLow = 0, ucSubscriptionRefreshRateHigh = 1 }
+    public enum ContactSubscriptionRefreshRate { ucSubscriptionRefreshRateHigh = 1 }
 
     public delegate void _IUCOfficeIntegrationEvents_OnShuttingDownEventHandler();
     public delegate void _ILyncClientEvents_OnNotificationReceivedEventHandler(LyncClient _eventSource, LyncClientNotificationReceivedEventData _eventData);
