@@ -19,7 +19,7 @@ namespace Zentadex
         {
             InitializeComponent();
             pbAbout.Image = Properties.Resources.about_box;
-            lblVersion.Text = Logger.ProductInfo;
+            lblVersion.Text = LocalizationUtil.GetLocString(LocalizationUtil.LocString.Software_found_header) + " " + Logger.ProductVersion;
             lblDevices.Text = LocalizationUtil.GetLocString(LocalizationUtil.LocString.ConnectedDevices);
 
             var names = Config.ReadRegistryDevicesList();

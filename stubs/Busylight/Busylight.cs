@@ -151,7 +151,7 @@ namespace Busylight
 
         private static void Write(string call, string eventName, string colors, string sound = null)
         {
-            Console.Out.WriteLine("Busylight " + call + " [" + eventName + "] " + colors + (sound == null ? string.Empty : " " + sound));
+            Console.Out.WriteLine(("Busylight " + call + " [" + eventName + "] " + colors + (sound == null ? string.Empty : " " + sound)).TrimEnd());
             Console.Out.Flush();
         }
 
