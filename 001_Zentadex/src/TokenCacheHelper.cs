@@ -29,7 +29,9 @@ namespace Zentadex
         {
             lock (FileLock)
             {
-                File.Delete(CacheFilePath);
+                // File.Delete throws on .NET Framework when the folder was never made.
+                if (File.Exists(CacheFilePath))
+                    File.Delete(CacheFilePath);
             }
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Busylight;
@@ -13,8 +12,6 @@ namespace Zentadex
     /// </summary>
     public partial class frmAbout : Form
     {
-        private readonly List<bldata> devices;
-
         public frmAbout(DaldebexSDK sdk)
         {
             InitializeComponent();
@@ -23,13 +20,12 @@ namespace Zentadex
             lblDevices.Text = LocalizationUtil.GetLocString(LocalizationUtil.LocString.ConnectedDevices);
 
             var names = Config.ReadRegistryDevicesList();
-            devices = sdk.GetAttachedBusylightDeviceList().Select(device => new bldata
+            dgvDevices.DataSource = sdk.GetAttachedBusylightDeviceList().Select(device => new bldata
             {
                 ProductID = names.ContainsKey(device.UniqueID ?? string.Empty) ? names[device.UniqueID].ProductID : device.ProductID,
                 FirmwareRelease = device.FirmwareRelease,
                 UniqueID = device.UniqueID
             }).ToList();
-            dgvDevices.DataSource = devices;
         }
 
         private bldata SelectedDevice => dgvDevices.CurrentRow?.DataBoundItem as bldata;
