@@ -206,6 +206,12 @@ namespace Zentadex.Tests
                 Set("Microphone_Status", Microphone_Status.active);
                 Call("SetBusyLight", "Available", "Available");
                 Assert.Contains("Pulse [On-The-Phone]", Light());
+                // Monitoring is running (a timer that does not tick, as this machine has no audio
+                // session); turning it off shows the presence's own light again.
+                Set("micTimer", new System.Timers.Timer());
+                GUIPresence(PresenceStates.available);
+                Click("tsmiInACallOff");
+                Assert.Contains("Light [Available]", Light());
                 Set("IsSessionLocked", true);
                 Call("SetBusyLight", PresenceStates.available);
                 Assert.Contains("Light [Away]", Light());

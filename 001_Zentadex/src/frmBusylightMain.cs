@@ -633,6 +633,7 @@ namespace Zentadex
 
       micTimer.Stop();
       micTimer = null;
+      Microphone_Status = Microphone_Status.inactive;
       Logger.WriteLine("deInitMicClient: success");
     }
 
@@ -2015,6 +2016,7 @@ namespace Zentadex
       {
         micTimer?.Stop();
         deInitMicClient();
+        SynchronizeLight();
       }
     }
 
