@@ -87,6 +87,34 @@ namespace Zentadex.Tests
         }
 
         [Fact]
+        public void APollLoopEndsWithTheCancellationItWasStartedWith()
+        {
+            MSGraphClient.GraphPollSleeptime = 100;
+            for (int i = 0; i < 100; i++) answers.Add(Tuple.Create(200, "{\"availability\":\"Busy\",\"activity\":\"InACall\"}"));
+            var field = typeof(MSGraphClient).GetField("ctsIntegration", Private);
+            var first = (CancellationTokenSource)field.GetValue(client);
+            var loop = Task.Run(() => (Task)typeof(MSGraphClient).GetMethod("PollThread", Private).Invoke(client, null));
+            Thread.Sleep(300);
+            // Stopped, then started again while the loop sleeps.
+            first.Cancel();
+            field.SetValue(client, new CancellationTokenSource());
+            Assert.True(loop.Wait(2000));
+        }
+
+        [Fact]
+        public void AStartThatCannotSignInLeavesTheNextStartFree()
+        {
+            Registry.SetDwordValue("UseMSGraph", 1);
+            client.NetworkAvailable = true;
+            Registry.SetStringValue("AzureADTenantType", "");
+            client.Start(new IntPtr(1));    // with no tenant the sign-in app can't be built
+            Assert.Null(MSGraphClient.PublicClientApp);
+            Registry.SetStringValue("AzureADTenantType", "organizations");
+            client.Start(new IntPtr(1));    // no sign-in can be had here
+            Assert.Null(MSGraphClient.PublicClientApp);
+        }
+
+        [Fact]
         public void TooManyRequestsSlowThePollOneRungAndRecoveryStepsBack()
         {
             MSGraphClient.GraphPollSleeptime = 3000;
@@ -94,7 +122,13 @@ namespace Zentadex.Tests
             for (int i = 0; i < 50 && MSGraphClient.GraphPollSleeptime == 3000; i++) Thread.Sleep(100);
             Assert.Equal(5000, MSGraphClient.GraphPollSleeptime);
 
-            typeof(MSGraphClient).GetMethod("tmrGraphRecover_Tick", Private).Invoke(client, new object[] { null, EventArgs.Empty });
+            // The recovery timer is started on a pool thread, as after the sign-in.
+            Task.Run(() => typeof(MSGraphClient).GetMethod("initGraphRecoveryTimer", Private).Invoke(client, null)).Wait();
+            var timer = typeof(MSGraphClient).GetField("tmrGraphRecover", Private).GetValue(client);
+            var interval = timer.GetType().GetProperty("Interval");
+            interval.SetValue(timer, Convert.ChangeType(100, interval.PropertyType));
+            for (int i = 0; i < 20 && MSGraphClient.GraphPollSleeptime == 5000; i++) Thread.Sleep(100);
+            timer.GetType().GetProperty("Enabled").SetValue(timer, false);
             Assert.Equal(3000, MSGraphClient.GraphPollSleeptime);
 
             MSGraphClient.GraphPollSleeptime = 20000;

@@ -34,6 +34,8 @@ namespace Zentadex.Tests
         [Fact]
         public void ReadIMProvidersListsEachProviderWithItsState()
         {
+            Assert.Empty(IMProvider.ReadIMProviders());
+            Assert.Equal("-------------", IMProvider.GetDefaultProvider());
             Set(RegistryHive.CurrentUser, Providers + @"\MsTeams", "UpAndRunning", 2);
             Set(RegistryHive.CurrentUser, Providers + @"\Lync", "Other", 1);
             var providers = IMProvider.ReadIMProviders();

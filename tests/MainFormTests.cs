@@ -301,6 +301,14 @@ namespace Zentadex.Tests
                 Assert.Contains("Light [Busy] a1=100,0,0 b2=25,0,0 default=100,0,0", Light());
                 Device.Ringing();
                 Assert.Contains("Alert [Call Alert] a1=0,0,100 b2=0,0,25 default=0,0,100 clip=DaldebexTrain volume=b2:100 default:50", Light());
+                // Below High, each device is dimmed once, by its own brightness.
+                Registry.SetDwordValue("DefaultBrightness", (int)BusylightBrightness.Normal);
+                Device.SetBrightness();
+                Device.Busy();
+                Assert.Contains("Light [Busy] a1=50,0,0 b2=25,0,0 default=50,0,0", Light());
+                Registry.SetDwordValue("Away", "Red", 100);
+                Device.Away();
+                Assert.Contains("Light [Away] a1=50,", Light());
             });
         }
 

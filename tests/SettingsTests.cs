@@ -56,6 +56,26 @@ namespace Zentadex.Tests
             Assert.Equal(1000, BusyLightConfig.TeamsUIPollSleeeptime);
         }
 
+        [Fact]
+        public void APolicyDefaultBrightnessReadsTheSameEachTime()
+        {
+            foreach (var field in new[] { "activeBrightnessLevel", "ro_DefaultBrightness" })
+                typeof(BusyLightConfig).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, field == "ro_DefaultBrightness" ? (object)false : null);
+            Set(RegistryHive.LocalMachine, Policies, "DefaultBrightness", 1);
+            Assert.Equal(1, BusyLightConfig.DefaultBrightness);
+            Assert.Equal(1, BusyLightConfig.DefaultBrightness);
+            Assert.True(BusyLightConfig.RO_DefaultBrightness);
+        }
+
+        [Fact]
+        public void TheSecondSettingsHelperWritesWhereNoKeyExistsYet()
+        {
+            BusyLightRegistry.SetStringListValue("Devices", new[] { "a1", "b2" });
+            Assert.Equal(new[] { "a1", "b2" }, BusyLightRegistry.GetStringList("Devices"));
+            BusyLightRegistry.SetDwordValue("Busy", "Red", 60);
+            Assert.Equal(60, BusyLightRegistry.GetDwordValue("Busy", "Red"));
+        }
+
         private static BusyLightConfig_NEW NewConfig() => (BusyLightConfig_NEW)Activator.CreateInstance(typeof(BusyLightConfig_NEW), true);
 
         [Fact]
@@ -94,6 +114,10 @@ namespace Zentadex.Tests
             Assert.Equal("Angeschlossene Geräte:", LocalizationUtil.GetLocString(LocalizationUtil.LocString.ConnectedDevices, "de"));
             Assert.Equal("Connected devices:", LocalizationUtil.GetLocString(LocalizationUtil.LocString.ConnectedDevices, "xx"));
             Assert.Equal("Connected devices:", LocalizationUtil.GetLocString(LocalizationUtil.LocString.ConnectedDevices, "DE"));
+            Assert.Equal("Tilsluttede enheder:", LocalizationUtil.GetLocString(LocalizationUtil.LocString.ConnectedDevices, "da"));
+            Assert.Equal("Busylight - 特性", LocalizationUtil.GetLocString(LocalizationUtil.LocString.WindowTitle, "zh"));
+            Assert.Equal("příchozí", LocalizationUtil.GetLocString(LocalizationUtil.LocString.incoming, "cs"));
+            Assert.Equal("prichádzajúce", LocalizationUtil.GetLocString(LocalizationUtil.LocString.incoming, "sk"));
             var culture = Thread.CurrentThread.CurrentUICulture;
             try
             {

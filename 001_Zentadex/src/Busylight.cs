@@ -36,7 +36,7 @@ namespace Zentadex
             {
                 {
                     "Presence", new BusylightEventType
-                    { IsAlertPriority = true,
+                    { IsAlertPriority = false,
                         EventNames = new List<string>
                         {
                             "Available","Busy","On-The-Phone","Away","Do-Not-Disturb","In-A-Meeting","Presenting"
@@ -956,6 +956,7 @@ namespace Zentadex
                 color.BlueRgbValue = Registry.GetDwordValue("Away", "Blue", 0);
                 color.RedRgbValue = Registry.GetDwordValue("Away", "Red", BusylightDefaults.default_away_red);
                 color.GreenRgbValue = Registry.GetDwordValue("Away", "Green", BusylightDefaults.default_away_green);
+                BusylightColor rawcolor = color;
                 color = AdjustColorBrightness(color);
                 if (MultipleModernDevicesConnected)
                 {
@@ -963,7 +964,7 @@ namespace Zentadex
                     {
                         // When a missed call is being signalled, the presence color becomes the
                         // base of a flash instead of a steady light.
-                        MissedCallAlert(color, "Away");
+                        MissedCallAlert(rawcolor, "Away");
                     }
                     else
                     {
@@ -976,7 +977,7 @@ namespace Zentadex
                             if (!string.IsNullOrEmpty(device.UniqueID))
                             {
                                 BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness, out bool _);
-                                BusylightColor device_color = AdjustColorBrightness(color, Brightness: brightness);
+                                BusylightColor device_color = AdjustColorBrightness(rawcolor, Brightness: brightness);
                                 DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
                             }
                         }
@@ -1010,12 +1011,13 @@ namespace Zentadex
                 color.BlueRgbValue = Registry.GetDwordValue("Busy", "Blue", 0);
                 color.RedRgbValue = Registry.GetDwordValue("Busy", "Red", BusylightDefaults.default_busy_red);
                 color.GreenRgbValue = Registry.GetDwordValue("Busy", "Green", 0);
+                BusylightColor rawcolor = color;
                 color = AdjustColorBrightness(color);
                 if (MultipleModernDevicesConnected)
                 {
                     if (MissedSignalling)
                     {
-                        MissedCallAlert(color, "Busy");
+                        MissedCallAlert(rawcolor, "Busy");
                     }
                     else
                     {
@@ -1028,7 +1030,7 @@ namespace Zentadex
                             if (!string.IsNullOrEmpty(device.UniqueID))
                             {
                                 BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness, out bool _);
-                                BusylightColor device_color = AdjustColorBrightness(color, Brightness: brightness);
+                                BusylightColor device_color = AdjustColorBrightness(rawcolor, Brightness: brightness);
                                 DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
                             }
                         }
@@ -1062,12 +1064,13 @@ namespace Zentadex
                 color.BlueRgbValue = Registry.GetDwordValue("DoNotDisturb", "Blue", BusylightDefaults.default_dnd_purple_blue);
                 color.RedRgbValue = Registry.GetDwordValue("DoNotDisturb", "Red", BusylightDefaults.default_dnd_purple_red);
                 color.GreenRgbValue = Registry.GetDwordValue("DoNotDisturb", "Green", BusylightDefaults.default_dnd_purple_green);
+                BusylightColor rawcolor = color;
                 color = AdjustColorBrightness(color);
                 if (MultipleModernDevicesConnected)
                 {
                     if (MissedSignalling)
                     {
-                        MissedCallAlert(color, "Do-Not-Disturb");
+                        MissedCallAlert(rawcolor, "Do-Not-Disturb");
                     }
                     else
                     {
@@ -1080,7 +1083,7 @@ namespace Zentadex
                             if (!string.IsNullOrEmpty(device.UniqueID))
                             {
                                 BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness, out bool _);
-                                BusylightColor device_color = AdjustColorBrightness(color, Brightness: brightness);
+                                BusylightColor device_color = AdjustColorBrightness(rawcolor, Brightness: brightness);
                                 DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
                             }
                         }
@@ -1115,12 +1118,13 @@ namespace Zentadex
                 color.BlueRgbValue = Registry.GetDwordValue(variableName, "Blue", BusylightDefaults.default_dnd_purple_blue);
                 color.RedRgbValue = Registry.GetDwordValue(variableName, "Red", BusylightDefaults.default_dnd_purple_red);
                 color.GreenRgbValue = Registry.GetDwordValue(variableName, "Green", BusylightDefaults.default_dnd_purple_green);
+                BusylightColor rawcolor = color;
                 color = AdjustColorBrightness(color);
                 if (MultipleModernDevicesConnected)
                 {
                     if (MissedSignalling)
                     {
-                        MissedCallAlert(color, variableName);
+                        MissedCallAlert(rawcolor, variableName);
                     }
                     else
                     {
@@ -1133,7 +1137,7 @@ namespace Zentadex
                             if (!string.IsNullOrEmpty(device.UniqueID))
                             {
                                 BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness, out bool _);
-                                BusylightColor device_color = AdjustColorBrightness(color, Brightness: brightness);
+                                BusylightColor device_color = AdjustColorBrightness(rawcolor, Brightness: brightness);
                                 DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
                             }
                         }

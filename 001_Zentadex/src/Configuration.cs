@@ -88,9 +88,9 @@ namespace Zentadex
 
             get
             {
-                // Once the value is read-only, the cached active level is returned and the
-                // registry is not read again.
-                if (RO_DefaultBrightness) return (int)ActiveBrightnessLevel;
+                // Once the value is read-only and the active level is cached, the cached level is
+                // returned and the registry is not read again.
+                if (RO_DefaultBrightness && activeBrightnessLevel.HasValue) return (int)ActiveBrightnessLevel;
 
                 // The out argument writes the field directly, bypassing the one-way setter above.
                 return Registry.GetDwordValue(@"DefaultBrightness", -1, out ro_DefaultBrightness);

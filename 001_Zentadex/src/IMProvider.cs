@@ -26,8 +26,8 @@ namespace Zentadex
 
         internal static string GetDefaultProvider()
         {
-            RegistryKey k = OpenKey();
-            return (string)k.GetValue("DefaultIMApp", "-------------");
+            using RegistryKey k = OpenKey();
+            return (string)(k?.GetValue("DefaultIMApp") ?? "-------------");
             
         }
         /// <summary>
@@ -37,6 +37,7 @@ namespace Zentadex
         {
             List<string> list = new List<string>();
             RegistryKey key = OpenKey();
+            if (key == null) return list;
 
             foreach (string name in key.GetSubKeyNames())
             {
@@ -58,7 +59,7 @@ namespace Zentadex
 
         /// <summary>
         /// Opens HKCU\SOFTWARE\IM Providers read-only in the 64-bit view. OpenSubKey returns null
-        /// when the path is absent, so every caller needs the key to exist.
+        /// when the path is absent.
         /// </summary>
         private static RegistryKey OpenKey()
         {

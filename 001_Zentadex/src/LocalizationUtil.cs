@@ -121,7 +121,7 @@ namespace Zentadex
                 case "de":
                     localizedString = LocStrings_De[stringToGet];
                     break;
-                case "dk":
+                case "da":
                     localizedString = LocStrings_Dk[stringToGet];
                     break;
                 case "es":
@@ -142,7 +142,7 @@ namespace Zentadex
                 case "sk":
                     localizedString = LocStrings_Sk[stringToGet];
                     break;
-                case "zh-hans":
+                case "zh":
                     localizedString = LocStrings_zh[stringToGet];
                     break;
                 // Any code not listed above, including the invariant culture's code, gets the
@@ -293,8 +293,8 @@ namespace Zentadex
             { LocString.Busylight_Found, "A Busylight software is started already. There can be only one Busylight run at the time. Busylight will be terminated now." },
 
             { LocString.CallerHistory, "Historie volajícího na {0}" },
-            { LocString.incoming, "odchozí" },
-            { LocString.outgoing, "příchozí" },
+            { LocString.incoming, "příchozí" },
+            { LocString.outgoing, "odchozí" },
 
             { LocString.ConfigurationError, "Chyba konfigurace" },
             { LocString.DuplicateHotkey, "Klávesová zkratka definice je duplicitní." },
@@ -603,8 +603,8 @@ namespace Zentadex
             { LocString.Busylight_Found, "Spustí sa už softvér Busylight. V tom čase môže byť len jeden Busylight beh. Táto aplikácia Busylight chce byť teraz." },
 
             { LocString.CallerHistory, "História volajúceho na {0}" },
-            { LocString.incoming, "odchádzajúce" },
-            { LocString.outgoing, "prichádzajúce" },
+            { LocString.incoming, "prichádzajúce" },
+            { LocString.outgoing, "odchádzajúce" },
 
             { LocString.ConfigurationError, "Chyba konfigurácie" },
             { LocString.DuplicateHotkey, "Hotkey definícia je duplicitné." },

@@ -97,7 +97,7 @@ namespace Zentadex
         private CancellationTokenSource ctsRefresh = null;
         private static Random randomobject = null;
         private nint _currentParentUIHandle = IntPtr.Zero;
-        private System.Windows.Forms.Timer tmrGraphRecover = null;
+        private System.Timers.Timer tmrGraphRecover = null;
         private string oldactivity = string.Empty;
         private string oldavailability = string.Empty;
 
@@ -107,8 +107,8 @@ namespace Zentadex
         {
             randomobject = new Random();
             networkChangedLock = false;
-            tmrGraphRecover = new System.Windows.Forms.Timer();
-            tmrGraphRecover.Tick += new EventHandler(tmrGraphRecover_Tick);
+            tmrGraphRecover = new System.Timers.Timer();
+            tmrGraphRecover.Elapsed += tmrGraphRecover_Tick;
             Logger.WriteLine("MSGraphClient: Client initialized.");
         }
 
@@ -134,7 +134,10 @@ namespace Zentadex
 
         private async Task PollThread()
         {
-            while (!ctsIntegration.IsCancellationRequested)
+            // The source is taken once, so a restart that assigns a new one does not keep this
+            // loop alive.
+            var cts = ctsIntegration;
+            while (!cts.IsCancellationRequested)
             {
                 // Each pass awaits the presence request, then blocks this pool thread for
                 // GraphPollSleeptime, so a request is never outstanding twice and the effective
@@ -196,8 +199,8 @@ namespace Zentadex
                 Logger.WriteLine("MSGraphClient.startIntegration: use of MS Graph not selected");
                 return false;
             }
-            // A non-null _clientApp means an integration is live; only stopIntegration clears it,
-            // so repeated starts, such as network flaps, are ignored until a stop.
+            // A non-null _clientApp means an integration is live; only stopIntegration or a failed
+            // sign-in clears it, so repeated starts, such as network flaps, are ignored until then.
             if (_clientApp != null)
             {
                 Logger.WriteLine("MSGraphClient.startIntegration: already running");
@@ -213,7 +216,8 @@ namespace Zentadex
             stopIntegrationTask();
             ctsIntegration = new CancellationTokenSource();
 
-            buildMsalApp(ParentUIHandle);
+            if (!buildMsalApp(ParentUIHandle))
+                return false;
 
             // The configured value resets any slower rate left from earlier throttling.
             GraphPollSleeptime = config.GraphPollSleeptime;
@@ -223,6 +227,8 @@ namespace Zentadex
             if (Token == null)
             {
                 Logger.WriteLine("MSGraphClient.startIntegration: token is null");
+                // Cleared, so the next start signs in again instead of reporting a live integration.
+                _clientApp = null;
                 return false;
             }
             // An expired token would only produce failing polls, so polling is not started.
@@ -526,6 +532,9 @@ namespace Zentadex
             else
             {
                 Logger.WriteLine("MSGraphClient.GetPresenceV2: token not loaded");
+                // A failed refresh leaves no token, so one is fetched again for the next poll; a
+                // new token also schedules the next refresh.
+                Token = await GetToken();
             }
             return retval;
         }

@@ -130,8 +130,9 @@ namespace Zentadex
             {
                 GetWindowThreadProcessId(hwnd, out var pid);
                 // This is cheaper than reading the class name, so windows from unrelated processes
-                // are filtered out first.
-                if (pid != _lastHitPid && !pids.Contains(pid)) return true;
+                // are filtered out first. The last hit belongs to the watched process, so it only
+                // counts when the watched PIDs are searched.
+                if ((pid != _lastHitPid || pids != _pids) && !pids.Contains(pid)) return true;
 
                 _classNameBuffer.Clear();
                 GetClassName(hwnd, _classNameBuffer, _classNameBuffer.Capacity);

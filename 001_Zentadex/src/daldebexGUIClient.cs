@@ -175,12 +175,20 @@ namespace Zentadex
         }
 
         /// <summary>
-        /// Any exception thrown by CheckNewTeams is lost or can crash the process, because async
-        /// void has no caller to observe it.
+        /// An exception thrown by CheckNewTeams is caught here, because async void has no caller to
+        /// observe it; the busy flag is cleared so the next tick checks again.
         /// </summary>
         private async void daldebexGUITimer_Tick (object state)
         {
-            await CheckNewTeams();
+            try
+            {
+                await CheckNewTeams();
+            }
+            catch (Exception ex)
+            {
+                checkTeamsUIRunning = false;
+                Logger.WriteLine("daldebexGUITimer_Tick: exception: " + ex.Message);
+            }
         }
 
 

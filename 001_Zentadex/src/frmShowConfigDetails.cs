@@ -92,11 +92,12 @@ namespace Zentadex
 
         /// <summary>
         /// Form raises no state-change event, but maximize and restore both change the client size.
-        /// Comparing against mLastState turns that into a single call per transition.
+        /// Comparing against mLastState turns that into a single call per transition. Minimized is
+        /// not kept, so minimizing and restoring applies no offset.
         /// </summary>
         protected override void OnClientSizeChanged(EventArgs e)
         {
-            if (WindowState != mLastState)
+            if (WindowState != mLastState && WindowState != FormWindowState.Minimized)
             {
                 mLastState = WindowState;
                 OnWindowStateChanged(e);

@@ -25,7 +25,9 @@ namespace Zentadex
                 /// Close all processes
                 foreach (Process process in processes)
                 {
-                    process.Kill();
+                    // One that has ended or can't be ended doesn't keep the others running.
+                    try { process.Kill(); }
+                    catch (Exception e) { Logger.WriteLine("Exit_BusyLightProcess: " + e.Message); }
                 }
             }
         }

@@ -27,11 +27,13 @@ namespace Zentadex
                 RegistryKey skay = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regStringPolicy + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
                 if (skay != null)
                     value = skay.GetValue(name);
+                skay?.Close();
                 if (value == null)
                 {
                     skay = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regStringPolicy + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
                     if (skay != null)
                         value = skay.GetValue(name);
+                    skay?.Close();
                 }
             }
             catch (System.Exception e) { Logger.WriteLine("Busylight: Exception accessing policy registry:" + e); }
@@ -40,13 +42,13 @@ namespace Zentadex
             {
                 if (value == null)
                 {
-                    RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                    using RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
                     if (skay != null)
                         value = skay.GetValue(name);
                 }
                 if (value == null)
                 {
-                    RegistryKey skay = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                    using RegistryKey skay = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
                     if (skay != null)
                         value = skay.GetValue(name);
                 }
@@ -111,29 +113,26 @@ namespace Zentadex
         public static void SetStringValue(string name, string value)
         {
             // CreateSubKey makes the base key when absent, so the first write always succeeds.
-            RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString);
+            using RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString);
             skay.SetValue(name, value, RegistryValueKind.String);
         }
 
         public static void SetDwordValue(string name, int value)
         {
-            RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString);
+            using RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString);
             skay.SetValue(name, value, RegistryValueKind.DWord);
         }
 
         public static void SetDwordValue(string subkey, string name, int value)
         {
-            // Unlike the base key writes, this opens an existing subkey only; if it is absent the
-            // key is null and SetValue throws.
-            RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+            // Like the base key writes, this creates the subkey when absent.
+            using RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
             skay.SetValue(name, value, RegistryValueKind.DWord);
         }
 
         public static void SetStringListValue(string name, string[] value)
         {
-            // Opens rather than creates the base key, so writing a list before any other setting
-            // throws.
-            RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regString, RegistryKeyPermissionCheck.ReadWriteSubTree);
+            using RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString, RegistryKeyPermissionCheck.ReadWriteSubTree);
             skay.SetValue(name, value, RegistryValueKind.MultiString);
         }
 

@@ -47,26 +47,23 @@ namespace Zentadex.OLD {
         internal static TeamsPresenceStates? FindPresenceStatePrefix(string presencestring)
         {
             TeamsPresenceStates? result = null;
-            // Order decides ties. The first language in enumeration order, and within it the first
-            // state in table order whose text is a prefix, is returned. For example, "Ne pas
-            // déranger (travail individuel)" is the fr_fr focusing text, but it starts with "Ne
-            // pas déranger", the do_not_disturb text listed earlier in the same table, so
-            // do_not_disturb is returned.
+            int matchLength = 0;
+            // The longest prefix in any language wins, and order decides only between texts of
+            // the same length. For example, "Ne pas déranger (travail individuel)" is the fr_fr
+            // focusing text, and it also starts with "Ne pas déranger", the do_not_disturb text,
+            // so focusing is returned.
             foreach (Dictionary<TeamsPresenceStates, String> entries in teamsstrings.Values) { 
            
             foreach (KeyValuePair<TeamsPresenceStates, String> entry in entries) { 
             // StartsWith(string) without a StringComparison argument compares using the current
             // culture, not ordinally. Results can therefore depend on the thread's culture
             // settings.
-            if (presencestring.StartsWith(entry.Value))
+            if (presencestring.StartsWith(entry.Value) && entry.Value.Length > matchLength)
                     {
                         result = entry.Key;
-                        break;
+                        matchLength = entry.Value.Length;
                     }
                 }
-                // Stops at the first language that produced a match, so later languages are not
-                // examined.
-                if (result != null) break;
             }
             return result;
         }
@@ -105,10 +102,10 @@ namespace Zentadex.OLD {
             foreach (Dictionary<TeamsPresenceStates, String> entries in teamsstrings.Values) { 
             string translated = entries[statetotest];
             // This uses a culture-sensitive StartsWith, and a null presencestring throws here. A
-            // match in another state's table does not count. For example, the tr_tr on_shift text
+            // longer text of another state counts against it. For example, the tr_tr on_shift text
             // "Vardiyada" is a prefix of the off_shift text "Vardiyada değil", so testing that
-            // text against on_shift returns true.
-            if (presencestring.StartsWith(translated))
+            // text against on_shift returns false.
+            if (presencestring.StartsWith(translated) && FindPresenceStatePrefix(presencestring) == statetotest)
                 {
                     result = true;
                     break;
