@@ -818,7 +818,7 @@ namespace Zentadex
                         device_color = AdjustColorBrightness(color, Brightness: brightness);
                         DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
 
-                        device_basecolor = AdjustColorBrightness(basecolor, Brightness: brightness);
+                        device_basecolor = AdjustColorBrightness(BusylightColor.Blue, Brightness: brightness);
                         DevicecColorlistbase.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_basecolor });
 
                         BusylightVolume device_volume = Config.GetDeviceVolume(device.UniqueID, volume, out bool _);
@@ -856,7 +856,7 @@ namespace Zentadex
                         busylight.PulseEventType = "Presence";
                         break;
                     case "colorwithflash":
-                        busylight.ColorWithFlash(DevicecColorlist, DevicecColorlistbase, "Text");
+                        busylight.ColorWithFlash(DevicecColorlistbase, DevicecColorlist, "Text");
                         break;
                     default:
                         break;
@@ -884,7 +884,7 @@ namespace Zentadex
                         busylight.PulseEventType = "Presence";
                         break;
                     case "colorwithflash":
-                        busylight.ColorWithFlash(color, basecolor, "Text");
+                        busylight.ColorWithFlash(basecolor, color, "Text");
                         break;
                     default:
                         break;
@@ -1594,6 +1594,8 @@ namespace Zentadex
                         busylight.Light(BusylightColor.Red);
                         break;
                     case PresenceState.Ringing:
+                        // Ringing() does nothing while the state is already Ringing.
+                        _actualPresence = null;
                         Ringing();
                         break;
                     case PresenceState.Unknown:

@@ -49,10 +49,11 @@ namespace Zentadex
 
         private static int GetUpAndRunning(string provider)
         {
-            RegistryKey key = OpenKey();
+            using RegistryKey key = OpenKey();
+            using RegistryKey subkey = key.OpenSubKey(provider);
             // UpAndRunning falls back to -1 when absent. The cast needs the stored value to be a
             // DWORD.
-            object value = key.OpenSubKey(provider).GetValue("UpAndRunning", -1);
+            object value = subkey.GetValue("UpAndRunning", -1);
             return (int)value;
 
         }

@@ -338,8 +338,8 @@ namespace Zentadex
             { LocString.Busylight_Found, "En Busylight-software er allerede startet. Der kan kun være én Busylight-løb på det tidspunkt. Denne Busylight app vil være nu." },
 
             { LocString.CallerHistory, "Kalderen historie for {0}" },
-            { LocString.incoming, "udgående" },
-            { LocString.outgoing, "indgående" },
+            { LocString.incoming, "indgående" },
+            { LocString.outgoing, "udgående" },
 
             { LocString.ConfigurationError, "Konfigurationsfejl" },
             { LocString.DuplicateHotkey, "Genvejstast definition er identiske." },

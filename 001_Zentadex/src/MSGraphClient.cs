@@ -284,7 +284,7 @@ namespace Zentadex
                     _clientApp = PublicClientApplicationBuilder.Create(ClientId)
                         .WithRedirectUri(RedirectURI) // needed for interactive auth windows    
                         .WithAuthority(cloudInstance, Tenant, true)
-                        .WithLogging(Logger.WriteLog, LogLevel.Always, true, true)
+                        .WithLogging(Logger.WriteLog, LogLevel.Verbose, true, true)
                         .WithBroker(windowsBrokerOptions)
                         .WithParentActivityOrWindow(() => ParentUIHandle)
                         .Build();
@@ -422,15 +422,14 @@ namespace Zentadex
         async Task<string> GetHttpContentWithToken(string url, string token)
         {
             // A new HttpClient is created on every poll.
-            HttpClient httpClient = new HttpClient();
-            HttpResponseMessage response;
+            using HttpClient httpClient = new HttpClient();
             try
             {
                 var request = new HttpRequestMessage(HttpMethod.Get, url);
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
                 // ctsIntegration cancels an in-flight request on stop; the resulting exception is
                 // logged and yields an empty string.
-                response = await httpClient.SendAsync(request, ctsIntegration.Token);
+                using HttpResponseMessage response = await httpClient.SendAsync(request, ctsIntegration.Token);
                 var content = await response.Content.ReadAsStringAsync();
                 // 429 is turned into a sentinel string that GetPresenceFromGraphV2 matches
                 // exactly; any other status returns its body, so Graph error JSON reaches the

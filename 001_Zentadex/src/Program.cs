@@ -13,7 +13,7 @@ namespace Zentadex
     {
         /// <summary>
         /// Kept in a static field so the mutex stays alive, and owned, for the whole run of the
-        /// process.
+        /// process; a restart closes it first, so the new instance is not refused.
         /// </summary>
         internal static Mutex m;
         private static bool _isShuttingDown = false;
@@ -66,6 +66,7 @@ namespace Zentadex
             ErrorForm form = new ErrorForm((Exception)e.ExceptionObject);
             form.ShowDialog();
             Logger.WriteLine("Busylight for MS Teams Application_UnhandledException: Now restarting...");
+            m.Close();
             Application.Restart();
         }
 
@@ -78,6 +79,7 @@ namespace Zentadex
             ErrorForm form = new ErrorForm(e.Exception);
             form.ShowDialog();
             Logger.WriteLine("Busylight for MS Teams Application_ThreadException: Now restarting...");
+            m.Close();
             Application.Restart();
         }
     }

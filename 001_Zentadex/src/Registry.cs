@@ -99,6 +99,7 @@ namespace Zentadex
             if (regkey != null)
             {
                 resvalue = regkey.GetValue(name);
+                regkey.Close();
                 if (resvalue != null)
                 {
                     readOnly = true;
@@ -112,6 +113,7 @@ namespace Zentadex
                 if (regkey != null)
                 {
                     resvalue = regkey.GetValue(name);
+                    regkey.Close();
                     if (resvalue != null)
                     {
                         readOnly = true;
@@ -127,6 +129,7 @@ namespace Zentadex
                 if (regkey != null)
                 {
                     resvalue = regkey.GetValue(name);
+                    regkey.Close();
                 }
             }
             // Search in HKLM for non-user-specific keys
@@ -136,6 +139,7 @@ namespace Zentadex
                 if (regkey != null)
                 {
                     resvalue = regkey.GetValue(name);
+                    regkey.Close();
                 }
             }
             if (resvalue == null)
@@ -161,6 +165,7 @@ namespace Zentadex
                 if (regkey != null)
                 {
                     resvalue = regkey.GetValue(name);
+                    regkey.Close();
                     if (resvalue != null)
                     {
                         readOnly = true;
@@ -174,6 +179,7 @@ namespace Zentadex
                     if (regkey != null)
                     {
                         resvalue = regkey.GetValue(name);
+                        regkey.Close();
                         if (resvalue != null)
                         {
                             readOnly = true;
@@ -194,7 +200,7 @@ namespace Zentadex
                 {
                     // CreateSubKey creates the user key if it is missing, so reading a setting can
                     // add an empty key.
-                    RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString + "\\" + subkey);
+                    using RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString + "\\" + subkey);
                     if (regkey != null)
                     {
                         resvalue = regkey.GetValue(name);
@@ -205,7 +211,7 @@ namespace Zentadex
                 {
                     // Unlike the other lookups this uses the process default view rather than the
                     // 64-bit one.
-                    RegistryKey regkey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Registry.regString + "\\" + subkey);
+                    using RegistryKey regkey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Registry.regString + "\\" + subkey);
                     if (regkey != null)
                     {
                         resvalue = regkey.GetValue(name);
@@ -236,24 +242,25 @@ namespace Zentadex
             catch { Logger.WriteLine("Registry.ValueExists (HKLM\\" + valuename + "): Exception accessing registry "); }
             if (keyHKLMPolicy != null)
                 bretval = keyHKLMPolicy.GetValueNames().Contains(valuename);
+            keyHKLMPolicy?.Close();
 
             if (!bretval)
             {
                 // The per-user key is created if missing, which also ensures the key exists for
                 // later writes.
-                RegistryKey keyHKCU = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString);
+                using RegistryKey keyHKCU = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString);
                 if (keyHKCU != null)
                     bretval = keyHKCU.GetValueNames().Contains(valuename);
             }
             if (!bretval)
             {
-                RegistryKey keyHKCUPolicy = _openSubKey(Microsoft.Win32.Registry.CurrentUser, Registry.regStringPolicy, false, Registry.RegWow64Options.KEY_WOW64_64KEY);
+                using RegistryKey keyHKCUPolicy = _openSubKey(Microsoft.Win32.Registry.CurrentUser, Registry.regStringPolicy, false, Registry.RegWow64Options.KEY_WOW64_64KEY);
                 if (keyHKCUPolicy != null)
                     bretval = keyHKCUPolicy.GetValueNames().Contains(valuename);
             }
             if (!bretval)
             {
-                RegistryKey key = _openSubKey(Microsoft.Win32.Registry.LocalMachine, Registry.regString, false, Registry.RegWow64Options.KEY_WOW64_64KEY);
+                using RegistryKey key = _openSubKey(Microsoft.Win32.Registry.LocalMachine, Registry.regString, false, Registry.RegWow64Options.KEY_WOW64_64KEY);
                 if (key != null)
                     bretval = key.GetValueNames().Contains(valuename);
             }
@@ -369,32 +376,32 @@ namespace Zentadex
         /// </summary>
         public static void SetStringValue(string name, string value)
         {
-            RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString);
+            using RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString);
             regkey.SetValue(name, value, RegistryValueKind.String);
         }
 
         public static void SetDwordValue(string name, int value)
         {
-            RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString);
+            using RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString);
             regkey.SetValue(name, value, RegistryValueKind.DWord);
         }
 
         public static void SetDwordValue(string subkey, string name, int value)
         {
-            RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString + "\\" + subkey);
+            using RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString + "\\" + subkey);
             regkey.SetValue(name, value, RegistryValueKind.DWord);
         }
 
         public static void DeleteValue(string subkey, string name)
         {
-            RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString + "\\" + subkey);
+            using RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString + "\\" + subkey);
             // Passing false means a missing value is ignored instead of throwing.
             regkey.DeleteValue(name, false);
         }
 
         public static void SetStringListValue(string name, string[] value)
         {
-            RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString);
+            using RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString);
             regkey.SetValue(name, value, RegistryValueKind.MultiString);
         }
 
@@ -434,7 +441,7 @@ namespace Zentadex
 
         public static void SetStringValue(string subkey, string name, string value)
         {
-            RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString + "\\" + subkey);
+            using RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Registry.regString + "\\" + subkey);
             regkey.SetValue(name, value, RegistryValueKind.String);
         }
 

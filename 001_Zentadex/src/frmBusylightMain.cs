@@ -46,7 +46,7 @@ namespace Zentadex
     /// Setting true subscribes the global mouse hook and setting false unsubscribes it. Any
     /// exception from unsubscribing is logged rather than thrown.
     /// </summary>
-    bool TextSignalling { get { return _textSignalling; } set { _textSignalling = value; if (value) { HookManager.MouseMove += HookManager_MouseMove; if (!HookManager.MouseMoveOK) { Logger.WriteLine("Disabling Text Information due to problems registering MouseMove."); } } else { try { HookManager.MouseMove -= HookManager_MouseMove; } catch (Exception ex) { Logger.WriteLine("Exception on unsubscribing Mouse Events: " + ex?.ToString()); } } } }
+    bool TextSignalling { get { return _textSignalling; } set { if (value && _textSignalling) return; _textSignalling = value; if (value) { HookManager.MouseMove += HookManager_MouseMove; if (!HookManager.MouseMoveOK) { Logger.WriteLine("Disabling Text Information due to problems registering MouseMove."); } } else { try { HookManager.MouseMove -= HookManager_MouseMove; } catch (Exception ex) { Logger.WriteLine("Exception on unsubscribing Mouse Events: " + ex?.ToString()); } } } }
 
     bool IsTelephonyState = false;
     bool IsSessionLocked = false;
@@ -62,7 +62,7 @@ namespace Zentadex
     /// DisableMouseHook registry value is nonzero, MissedCallNotification is written as 0, which
     /// also turns the menu to Off.
     /// </summary>
-    bool MissedSignalling { get { return BusyLight.MissedSignalling; } set { BusyLight.MissedSignalling = value; if (value) { if (Registry.GetDwordValue("DisableMouseHook", (int)0) == 0) { HookManager.MouseMove += HookManager_MouseMove; if (!HookManager.MouseMoveOK) { Logger.WriteLine("Disabling Missed Call Information due to problems registering MouseMove."); SetMissedCallNotification(false); } } else { Logger.WriteLine("Disabling Missed Call Information due to registry setting."); SetMissedCallNotification(false); } } else { try { HookManager.MouseMove -= HookManager_MouseMove; } catch (Exception ex) { Logger.WriteLine("Exception on unsubscribing Mouse Events: " + ex?.ToString()); } } } }
+    bool MissedSignalling { get { return BusyLight.MissedSignalling; } set { if (value && BusyLight.MissedSignalling) return; BusyLight.MissedSignalling = value; if (value) { if (Registry.GetDwordValue("DisableMouseHook", (int)0) == 0) { HookManager.MouseMove += HookManager_MouseMove; if (!HookManager.MouseMoveOK) { Logger.WriteLine("Disabling Missed Call Information due to problems registering MouseMove."); SetMissedCallNotification(false); } } else { Logger.WriteLine("Disabling Missed Call Information due to registry setting."); SetMissedCallNotification(false); } } else { try { HookManager.MouseMove -= HookManager_MouseMove; } catch (Exception ex) { Logger.WriteLine("Exception on unsubscribing Mouse Events: " + ex?.ToString()); } } } }
 
     OfficeIMClient IMClientClient = null;
     daldebexGUIClient guiClient = null;

@@ -75,11 +75,14 @@ namespace FlaUI.UIA3
 
     public class UIA3PropertyLibrary { }
 
-    public class UIA3Automation
+    public class UIA3Automation : IDisposable
     {
         /// <summary>
         /// No window can be read through UI Automation here, so no element stands for the handle.
         /// </summary>
         public AutomationElement FromHandle(IntPtr hwnd) => null;
+
+        // No UI Automation connection is held here, so there is nothing to release.
+        public void Dispose() { }
     }
 }

@@ -220,6 +220,7 @@ namespace OfficeIMLib
                         if (testkey != null)
                         {
                             guid = testkey.GetValue("GUID");
+                            testkey.Close();
                         }
                         if (guid == null)
                         {
@@ -227,6 +228,7 @@ namespace OfficeIMLib
                             if (testkey != null)
                             {
                                 guid = testkey.GetValue("GUID");
+                                testkey.Close();
                             }
                         }
                         if (guid == null)
@@ -235,6 +237,7 @@ namespace OfficeIMLib
                             if (testkey != null)
                             {
                                 guid = testkey.GetValue("GUID");
+                                testkey.Close();
                             }
                         }
                         if (guid == null)
@@ -243,6 +246,7 @@ namespace OfficeIMLib
                             if (testkey != null)
                             {
                                 guid = testkey.GetValue("GUID");
+                                testkey.Close();
                             }
                         }
                         if (guid != null)
@@ -311,8 +315,11 @@ namespace OfficeIMLib
                 IntPtr oToken = Marshal.GetIUnknownForObject(IMClient);
                 IntPtr oPointer = IntPtr.Zero;
                 // A non-zero HRESULT from QueryInterface means the object does not expose the
-                // IUCOfficeIntegration IID.
-                if (Marshal.QueryInterface(oToken, ref IUCOfficeIntegrationGUID, out oPointer) != 0)
+                // IUCOfficeIntegration IID. Both references are released once the answer is known.
+                int hresult = Marshal.QueryInterface(oToken, ref IUCOfficeIntegrationGUID, out oPointer);
+                Marshal.Release(oToken);
+                if (oPointer != IntPtr.Zero) Marshal.Release(oPointer);
+                if (hresult != 0)
                 {
                     throw new Exception("Busylight: IM Provider doesn't support the IUCOfficeIntegration COM interface");
                 }
