@@ -167,6 +167,7 @@ namespace Zentadex.Tests
                 .WithClientSecret("secret")
                 .WithAuthority("https://login.microsoftonline.com/22222222-2222-2222-2222-222222222222")
                 .WithHttpClientFactory(signIn)
+                .WithInstanceDiscovery(false)   // leaves MSAL's process-wide discovery cache to the Graph tests
                 .Build();
             TokenCacheHelper.EnableSerialization(app.AppTokenCache);
             return await app.AcquireTokenForClient(new[] { "https://graph.microsoft.com/.default" }).ExecuteAsync();
