@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Reflection;
 using System.Threading;
 using Busylight;
 using Microsoft.Win32;
@@ -59,8 +60,9 @@ namespace Zentadex.Tests
         [Fact]
         public void APolicyDefaultBrightnessReadsTheSameEachTime()
         {
-            foreach (var field in new[] { "activeBrightnessLevel", "ro_DefaultBrightness" })
-                typeof(BusyLightConfig).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, field == "ro_DefaultBrightness" ? (object)false : null);
+            // As at the program's start: nothing read yet.
+            typeof(BusyLightConfig).GetField("activeBrightnessLevel", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(BusyLightConfig).GetField("ro_DefaultBrightness", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             Set(RegistryHive.LocalMachine, Policies, "DefaultBrightness", 1);
             Assert.Equal(1, BusyLightConfig.DefaultBrightness);
             Assert.Equal(1, BusyLightConfig.DefaultBrightness);
