@@ -131,6 +131,8 @@ namespace Zentadex.Tests
             timer.GetType().GetProperty("Enabled").SetValue(timer, false);
             Assert.Equal(3000, MSGraphClient.GraphPollSleeptime);
 
+            // At a configured 20000 a recovery tick still queued on the pool leaves the rate alone.
+            Registry.SetDwordValue("GraphPollSleeptime", 20000);
             MSGraphClient.GraphPollSleeptime = 20000;
             Task.Run(() => Poll(429, "{}"));
             for (int i = 0; i < 50 && !BusyLightConfig.MSGraphLimitationToastShown; i++) Thread.Sleep(100);
