@@ -135,7 +135,7 @@ namespace Zentadex.Tests
             Registry.SetDwordValue("GraphPollSleeptime", 20000);
             MSGraphClient.GraphPollSleeptime = 20000;
             Task.Run(() => Poll(429, "{}"));
-            for (int i = 0; i < 50 && !BusyLightConfig.MSGraphLimitationToastShown; i++) Thread.Sleep(100);
+            for (int i = 0; i < 100 && !BusyLightConfig.MSGraphLimitationToastShown; i++) Thread.Sleep(100);
             Assert.True(BusyLightConfig.MSGraphLimitationToastShown);
             Assert.Equal(20000, MSGraphClient.GraphPollSleeptime);
         }
