@@ -24,16 +24,16 @@ namespace Zentadex
             object value = null;
             try
             {
-                RegistryKey skay = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regStringPolicy + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
-                if (skay != null)
-                    value = skay.GetValue(name);
-                skay?.Close();
+                RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regStringPolicy + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                if (key != null)
+                    value = key.GetValue(name);
+                key?.Close();
                 if (value == null)
                 {
-                    skay = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regStringPolicy + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
-                    if (skay != null)
-                        value = skay.GetValue(name);
-                    skay?.Close();
+                    key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regStringPolicy + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                    if (key != null)
+                        value = key.GetValue(name);
+                    key?.Close();
                 }
             }
             catch (System.Exception e) { Logger.WriteLine("Busylight: Exception accessing policy registry:" + e); }
@@ -42,15 +42,15 @@ namespace Zentadex
             {
                 if (value == null)
                 {
-                    using RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
-                    if (skay != null)
-                        value = skay.GetValue(name);
+                    using RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                    if (key != null)
+                        value = key.GetValue(name);
                 }
                 if (value == null)
                 {
-                    using RegistryKey skay = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
-                    if (skay != null)
-                        value = skay.GetValue(name);
+                    using RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadSubTree);
+                    if (key != null)
+                        value = key.GetValue(name);
                 }
             }
             catch { Logger.WriteLine("Busylight: Exception accessing HKCU/HKLM registry "); }
@@ -113,27 +113,27 @@ namespace Zentadex
         public static void SetStringValue(string name, string value)
         {
             // CreateSubKey makes the base key when absent, so the first write always succeeds.
-            using RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString);
-            skay.SetValue(name, value, RegistryValueKind.String);
+            using RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString);
+            key.SetValue(name, value, RegistryValueKind.String);
         }
 
         public static void SetDwordValue(string name, int value)
         {
-            using RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString);
-            skay.SetValue(name, value, RegistryValueKind.DWord);
+            using RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString);
+            key.SetValue(name, value, RegistryValueKind.DWord);
         }
 
         public static void SetDwordValue(string subkey, string name, int value)
         {
             // Like the base key writes, this creates the subkey when absent.
-            using RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
-            skay.SetValue(name, value, RegistryValueKind.DWord);
+            using RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString + "\\" + subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+            key.SetValue(name, value, RegistryValueKind.DWord);
         }
 
         public static void SetStringListValue(string name, string[] value)
         {
-            using RegistryKey skay = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString, RegistryKeyPermissionCheck.ReadWriteSubTree);
-            skay.SetValue(name, value, RegistryValueKind.MultiString);
+            using RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(regString, RegistryKeyPermissionCheck.ReadWriteSubTree);
+            key.SetValue(name, value, RegistryValueKind.MultiString);
         }
 
     }

@@ -17,8 +17,7 @@ namespace Zentadex
             // Unlike the meeting mode, this is read from the registry on every get.
             get
             {
-                int value = Registry.GetDword(RegistryBase.LocalMachine, "CallNotificationMode");
-                return (NotificationMode)value;
+                return (NotificationMode)Registry.GetDword(RegistryBase.LocalMachine, "CallNotificationMode");
             }
 
             set
@@ -47,9 +46,7 @@ namespace Zentadex
                     return (NotificationMode)lastset;
                 }
 
-                int value = Registry.GetDword(RegistryBase.LocalMachine, "MeetingNotificationMode");
-
-                return (NotificationMode)value;
+                return (NotificationMode)Registry.GetDword(RegistryBase.LocalMachine, "MeetingNotificationMode");
             }
 
             set

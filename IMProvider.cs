@@ -53,8 +53,7 @@ namespace Zentadex
             using RegistryKey subkey = key.OpenSubKey(provider);
             // UpAndRunning falls back to -1 when absent. The cast needs the stored value to be a
             // DWORD.
-            object value = subkey.GetValue("UpAndRunning", -1);
-            return (int)value;
+            return (int)subkey.GetValue("UpAndRunning", -1);
 
         }
 

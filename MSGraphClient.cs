@@ -497,7 +497,7 @@ namespace Zentadex
                         stopIntegration();
                         frmErrorDuplicate f = new frmErrorDuplicate(frmErrorDuplicate.DuplicateErrorType.AccessForbidden);
                         f.ShowDialog();
-                        Program.m.Close();
+                        Program.mutex.Close();
                         // Application.Exit is reached from the pool thread after a modal dialog
                         // shown on that same thread.
                         Application.Exit();

@@ -92,13 +92,12 @@ namespace Zentadex
             microphone.AudioEndpointVolume.Mute = false;
             Logger.WriteLine("MicrophoneHelper.UnmuteMic: called");
         }
-        public static Microphone_Status GetMicCardSate
+        public static Microphone_Status GetMicCardState
         {
             get
             {
                 // Always reports inactive; it does no device query.
-                Microphone_Status microphoneStatus = Microphone_Status.inactive;
-                return microphoneStatus;
+                return Microphone_Status.inactive;
             }
         }
     }

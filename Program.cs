@@ -15,7 +15,7 @@ namespace Zentadex
         /// Kept in a static field so the mutex stays alive, and owned, for the whole run of the
         /// process; a restart closes it first, so the new instance is not refused.
         /// </summary>
-        internal static Mutex m;
+        internal static Mutex mutex;
         private static bool _isShuttingDown = false;
 
         [STAThread]
@@ -24,7 +24,7 @@ namespace Zentadex
             Logger.WriteLine("Busylight for MS Teams Release " + Assembly.GetExecutingAssembly().GetName().Version.ToString(3) + ": Startup");
             bool checkDuplicateHandlerReturn;
             // detect if Busylight for MS Teams is already running. ==============
-            m = new System.Threading.Mutex(true, "A7728C69-40C3-491E-B542-76D6CCF35923", out checkDuplicateHandlerReturn);
+            mutex = new System.Threading.Mutex(true, "A7728C69-40C3-491E-B542-76D6CCF35923", out checkDuplicateHandlerReturn);
             // False means another process already holds the named mutex, so this instance shows a
             // message and exits.
             if (checkDuplicateHandlerReturn == false)
@@ -66,7 +66,7 @@ namespace Zentadex
             ErrorForm form = new ErrorForm((Exception)e.ExceptionObject);
             form.ShowDialog();
             Logger.WriteLine("Busylight for MS Teams Application_UnhandledException: Now restarting...");
-            m.Close();
+            mutex.Close();
             Application.Restart();
         }
 
@@ -79,7 +79,7 @@ namespace Zentadex
             ErrorForm form = new ErrorForm(e.Exception);
             form.ShowDialog();
             Logger.WriteLine("Busylight for MS Teams Application_ThreadException: Now restarting...");
-            m.Close();
+            mutex.Close();
             Application.Restart();
         }
     }

@@ -161,7 +161,7 @@ namespace Zentadex
             // Search HKLM for policy entries (registry)
             try
             {
-                RegistryKey regkey = _openSubKey(Microsoft.Win32.Registry.LocalMachine, @"Software\Policies\Busylight\" + subkey, false, Registry.RegWow64Options.KEY_WOW64_64KEY);
+                RegistryKey regkey = _openSubKey(Microsoft.Win32.Registry.LocalMachine, Registry.regStringPolicy + "\\" + subkey, false, Registry.RegWow64Options.KEY_WOW64_64KEY);
                 if (regkey != null)
                 {
                     resvalue = regkey.GetValue(name);
@@ -175,7 +175,7 @@ namespace Zentadex
                 // Search HKCU for policy entries (registry)
                 if (resvalue == null)
                 {
-                    regkey = _openSubKey(Microsoft.Win32.Registry.CurrentUser, @"Software\Policies\Busylight\" + subkey, false, Registry.RegWow64Options.KEY_WOW64_64KEY);
+                    regkey = _openSubKey(Microsoft.Win32.Registry.CurrentUser, Registry.regStringPolicy + "\\" + subkey, false, Registry.RegWow64Options.KEY_WOW64_64KEY);
                     if (regkey != null)
                     {
                         resvalue = regkey.GetValue(name);
@@ -267,13 +267,13 @@ namespace Zentadex
             return bretval;
         }
 
-        internal static object GetHKLMValue(string regkey, string key)
+        internal static object GetHKLMValue(string subkey, string name)
         {
             object resvalue = null;
-            RegistryKey key2 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regkey);
-            if (key2 != null)
+            RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(subkey);
+            if (key != null)
             {
-                resvalue = key2.GetValue(key);
+                resvalue = key.GetValue(name);
             }
             return resvalue;
         }
@@ -343,8 +343,7 @@ namespace Zentadex
             if (result != null)
             {
                 // Expects a REG_MULTI_SZ value; any other stored type makes the cast throw.
-                string[] theArray = (string[])result;
-                return theArray;
+                return (string[])result;
             }
             else
                 return defaultValue;
@@ -356,7 +355,6 @@ namespace Zentadex
         public static List<string> GetStringList(string name, out bool readOnly)
         {
             List<string> result = new List<string>();
-            List<bool> resReadOnly = new List<bool>();
             object resValue = Registry.GetValue(name, null, out readOnly);
             if (resValue != null)
             {
@@ -364,7 +362,6 @@ namespace Zentadex
                 for (int loop = 0; loop < theArray.Length; loop++)
                 {
                     result.Add(theArray[loop]);
-                    resReadOnly.Add(readOnly);
                 }
             }
             return result;

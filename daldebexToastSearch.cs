@@ -33,26 +33,26 @@ namespace Zentadex
                         {
                             if (PInvoke.IsWindowVisible(hwndSearch))
                             {
-                                RECT rectangle3;
-                                PInvoke.GetClientRect(hwndSearch, out rectangle3);
+                                RECT childRect;
+                                PInvoke.GetClientRect(hwndSearch, out childRect);
 
                                 int style = PInvoke.GetWindowLong(hwndSearch, PInvoke.GWL_STYLE);
 
                                 double scaling = PInvoke.GetWindowsScreenScalingFactor(false);
                                 // Sizes are divided by the screen scaling, so at 150% a 540 pixel
                                 // height becomes 360 and the predicate sees unscaled values.
-                                RECT rectangle3_scaled = rectangle3.Scale(1 / scaling);
+                                RECT childRectScaled = childRect.Scale(1 / scaling);
 
                                 Logger.WriteLine("Child Window: Bottom: {0} Height: {1} Width: {2} Scaling: {3}% Resulting Height: {4} Resulting Width: {5} Style: {6}",
-                                    rectangle3.Bottom,
-                                    rectangle3.Height,
-                                    rectangle3.Width,
+                                    childRect.Bottom,
+                                    childRect.Height,
+                                    childRect.Width,
                                     scaling * 100,
-                                    rectangle3_scaled.Height,
-                                    rectangle3_scaled.Width,
+                                    childRectScaled.Height,
+                                    childRectScaled.Width,
                                     style);
 
-                                if (identify(rectangle3_scaled))
+                                if (identify(childRectScaled))
                                 {
                                     result = true;
                                     // Stops at the first match; the outer break below then ends
