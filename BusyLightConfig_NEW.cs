@@ -79,7 +79,7 @@ namespace Zentadex
                 Registry.SetDwordValue("MSGraphLimitationToastShown", (value) ? 1 : 0);
             }
         }
-        internal int TeamsUIPollSleeeptime
+        internal int TeamsUIPollSleeptime
         {
             get
             {

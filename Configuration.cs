@@ -271,7 +271,7 @@ namespace Zentadex
                 Registry.SetDwordValue(@"MSGraphLimitationToastShown", value ? 1 : 0);
             }
         }
-        internal static int TeamsUIPollSleeeptime
+        internal static int TeamsUIPollSleeptime
         {
             get
             {

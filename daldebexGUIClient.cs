@@ -142,7 +142,7 @@ namespace Zentadex
             }
 
             // The first tick runs immediately and then repeats at the configured poll interval.
-            GUITimer = new System.Threading.Timer(daldebexGUITimer_Tick, null, 0, config.TeamsUIPollSleeeptime);
+            GUITimer = new System.Threading.Timer(daldebexGUITimer_Tick, null, 0, config.TeamsUIPollSleeptime);
         }
 
         public void Stop ()

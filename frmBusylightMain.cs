@@ -91,7 +91,7 @@ namespace Zentadex
     private ToolStripMenuItem tsmiAVRingtones;
     private ToolStripMenuItem tsmiOpenOffice;
     private ToolStripMenuItem tsmiQuiet;
-    private ToolStripMenuItem tmsiFunky;
+    private ToolStripMenuItem tsmiFunky;
     private ToolStripMenuItem tsmiFairytale;
     private ToolStripMenuItem tsmiDaldebexTrain;
     private ToolStripMenuItem tsmiTelephoneNordic;
@@ -1507,7 +1507,7 @@ namespace Zentadex
       //sounds
       tsmiOpenOffice.Checked = (SoundClip == BusylightSoundClip.OpenOffice);
       tsmiQuiet.Checked = (SoundClip == BusylightSoundClip.Quiet);
-      tmsiFunky.Checked = (SoundClip == BusylightSoundClip.Funky);
+      tsmiFunky.Checked = (SoundClip == BusylightSoundClip.Funky);
       tsmiFairytale.Checked = (SoundClip == BusylightSoundClip.Fairytale);
       tsmiDaldebexTrain.Checked = (SoundClip == BusylightSoundClip.DaldebexTrain);
       tsmiTelephoneNordic.Checked = (SoundClip == BusylightSoundClip.TelephoneNordic);
@@ -1516,7 +1516,7 @@ namespace Zentadex
 
       tsmiOpenOffice.Enabled = !istenanted;
       tsmiQuiet.Enabled = !istenanted;
-      tmsiFunky.Enabled = !istenanted;
+      tsmiFunky.Enabled = !istenanted;
       tsmiFairytale.Enabled = !istenanted;
       tsmiDaldebexTrain.Enabled = !istenanted;
       tsmiTelephoneNordic.Enabled = !istenanted;
@@ -1991,7 +1991,7 @@ namespace Zentadex
     }
     #region Missed call signal
 
-    private void SetMicMonitororing(bool activated)
+    private void SetMicMonitoring(bool activated)
     {
       BusyLightConfig.MicMonitorEnabled = activated;
       SetMicTimer();
@@ -2138,7 +2138,7 @@ namespace Zentadex
       SetSoundChecked();
     }
 
-    private void tmsiFunky_Click(object sender, EventArgs e)
+    private void tsmiFunky_Click(object sender, EventArgs e)
     {
       SetSound(BusylightSoundClip.Funky, true);
       SetSoundChecked();
@@ -2361,7 +2361,7 @@ namespace Zentadex
       var tsmi = (ToolStripMenuItem)sender;
       // The designer sets Tag "1" on the On item and "0" on the Off item.
       var x = int.Parse(tsmi.Tag.ToString());
-      SetMicMonitororing(x == 1);
+      SetMicMonitoring(x == 1);
     }
 
     #endregion
@@ -2433,7 +2433,7 @@ namespace Zentadex
 
     }
 
-    private void tsmiIncomingMeetingNoticicationOn_Click(object sender, EventArgs e)
+    private void tsmiIncomingMeetingNotificationOn_Click(object sender, EventArgs e)
     {
       Config.MeetingNotificationMode = NotificationMode.on;
       // The new mode is passed in directly, while the call-notification variant reads it back from
@@ -2441,13 +2441,13 @@ namespace Zentadex
       SetIncomingMeetingNotificationChecked(NotificationMode.on);
     }
 
-    private void tsmiIncomingMeetingNoticicationDnD_Click(object sender, EventArgs e)
+    private void tsmiIncomingMeetingNotificationDnD_Click(object sender, EventArgs e)
     {
       Config.MeetingNotificationMode = NotificationMode.onlyIdle;
       SetIncomingMeetingNotificationChecked(NotificationMode.onlyIdle);
     }
 
-    private void tsmiIncomingMeetingNoticicationOff_Click(object sender, EventArgs e)
+    private void tsmiIncomingMeetingNotificationOff_Click(object sender, EventArgs e)
     {
       Config.MeetingNotificationMode = NotificationMode.off;
       SetIncomingMeetingNotificationChecked(NotificationMode.off);
@@ -2523,7 +2523,7 @@ namespace Zentadex
       this.cmsRingTone = new System.Windows.Forms.ContextMenuStrip(components);
       this.tsmiOpenOffice = new System.Windows.Forms.ToolStripMenuItem();
       this.tsmiQuiet = new System.Windows.Forms.ToolStripMenuItem();
-      this.tmsiFunky = new System.Windows.Forms.ToolStripMenuItem();
+      this.tsmiFunky = new System.Windows.Forms.ToolStripMenuItem();
       this.tsmiFairytale = new System.Windows.Forms.ToolStripMenuItem();
       this.tsmiDaldebexTrain = new System.Windows.Forms.ToolStripMenuItem();
       this.tsmiTelephoneNordic = new System.Windows.Forms.ToolStripMenuItem();
@@ -2671,7 +2671,7 @@ namespace Zentadex
       this.cmsRingTone.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.tsmiOpenOffice,
             this.tsmiQuiet,
-            this.tmsiFunky,
+            this.tsmiFunky,
             this.tsmiFairytale,
             this.tsmiDaldebexTrain,
             this.tsmiTelephoneNordic,
@@ -2694,11 +2694,11 @@ namespace Zentadex
       resources.ApplyResources(this.tsmiQuiet, "tsmiQuiet");
       this.tsmiQuiet.Click += new System.EventHandler(this.tsmiQuiet_Click);
       // 
-      // tmsiFunky
+      // tsmiFunky
       // 
-      this.tmsiFunky.Name = "tmsiFunky";
-      resources.ApplyResources(this.tmsiFunky, "tmsiFunky");
-      this.tmsiFunky.Click += new System.EventHandler(this.tmsiFunky_Click);
+      this.tsmiFunky.Name = "tsmiFunky";
+      resources.ApplyResources(this.tsmiFunky, "tsmiFunky");
+      this.tsmiFunky.Click += new System.EventHandler(this.tsmiFunky_Click);
       // 
       // tsmiFairytale
       // 
@@ -3024,19 +3024,19 @@ namespace Zentadex
       // 
       this.tsmiIncomingMeetingNotificationOn.Name = "tsmiIncomingMeetingNotificationOn";
       resources.ApplyResources(this.tsmiIncomingMeetingNotificationOn, "tsmiIncomingMeetingNotificationOn");
-      this.tsmiIncomingMeetingNotificationOn.Click += new System.EventHandler(this.tsmiIncomingMeetingNoticicationOn_Click);
+      this.tsmiIncomingMeetingNotificationOn.Click += new System.EventHandler(this.tsmiIncomingMeetingNotificationOn_Click);
       // 
       // tsmiIncomingMeetingNotificationDnD
       // 
       this.tsmiIncomingMeetingNotificationDnD.Name = "tsmiIncomingMeetingNotificationDnD";
       resources.ApplyResources(this.tsmiIncomingMeetingNotificationDnD, "tsmiIncomingMeetingNotificationDnD");
-      this.tsmiIncomingMeetingNotificationDnD.Click += new System.EventHandler(this.tsmiIncomingMeetingNoticicationDnD_Click);
+      this.tsmiIncomingMeetingNotificationDnD.Click += new System.EventHandler(this.tsmiIncomingMeetingNotificationDnD_Click);
       // 
       // tsmiIncomingMeetingNotificationOff
       // 
       this.tsmiIncomingMeetingNotificationOff.Name = "tsmiIncomingMeetingNotificationOff";
       resources.ApplyResources(this.tsmiIncomingMeetingNotificationOff, "tsmiIncomingMeetingNotificationOff");
-      this.tsmiIncomingMeetingNotificationOff.Click += new System.EventHandler(this.tsmiIncomingMeetingNoticicationOff_Click);
+      this.tsmiIncomingMeetingNotificationOff.Click += new System.EventHandler(this.tsmiIncomingMeetingNotificationOff_Click);
       // 
       // tsmiIMAlert
       // 

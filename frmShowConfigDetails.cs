@@ -215,7 +215,7 @@ namespace Zentadex
         /// A 50% hatch paints every other pixel in the TransparencyKey colour. Where the form has
         /// that key set, those pixels show through as a checkerboard.
         /// </summary>
-        private void SemiTransperent_Paint(object sender, PaintEventArgs e)
+        private void SemiTransparent_Paint(object sender, PaintEventArgs e)
         {
             using (var myBrush = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.Percent50, TransparencyKey))
             {

@@ -110,7 +110,7 @@ namespace Zentadex.Tests
                 Item("tsmiSound").ShowDropDown();
                 Click("tsmiVol050");
                 Assert.Equal(50, Registry.GetDwordValue("Volume"));
-                Click("tmsiFunky");
+                Click("tsmiFunky");
                 Assert.Equal((int)BusylightSoundClip.Funky, Registry.GetDwordValue("SoundClip"));
                 string light = Light();
                 Assert.Contains("AlertAndReturn [Test] default=100,0,0 clip=Funky volume=50", light);

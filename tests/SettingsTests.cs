@@ -51,10 +51,10 @@ namespace Zentadex.Tests
             Assert.Equal(60, BusyLightConfig.Busy_Red);
             BusyLightConfig.DefaultBrightness = 2;
             Assert.Equal(-1, Get(RegistryHive.CurrentUser, Settings, "DefaultBrightness"));
-            BusyLightConfig.TeamsUIPollSleeeptime = 4000;
-            Assert.Equal(4000, BusyLightConfig.TeamsUIPollSleeeptime);
-            BusyLightConfig.TeamsUIPollSleeeptime = 500;
-            Assert.Equal(1000, BusyLightConfig.TeamsUIPollSleeeptime);
+            BusyLightConfig.TeamsUIPollSleeptime = 4000;
+            Assert.Equal(4000, BusyLightConfig.TeamsUIPollSleeptime);
+            BusyLightConfig.TeamsUIPollSleeptime = 500;
+            Assert.Equal(1000, BusyLightConfig.TeamsUIPollSleeptime);
         }
 
         [Fact]
