@@ -266,20 +266,20 @@ namespace Zentadex
                 switch (value)
                 {
                     case 0:
-                        busylight.DPI_Sensivity = (byte)2;
-                        busylight.DPI_Triggertime = (byte)250;
+                        busylight.DPI_Sensivity = 2;
+                        busylight.DPI_Triggertime = 250;
                         break;
                     case 1:
-                        busylight.DPI_Sensivity = (byte)5;
-                        busylight.DPI_Triggertime = (byte)85;
+                        busylight.DPI_Sensivity = 5;
+                        busylight.DPI_Triggertime = 85;
                         break;
                     case 2:
-                        busylight.DPI_Sensivity = (byte)3;
-                        busylight.DPI_Triggertime = (byte)250;
+                        busylight.DPI_Sensivity = 3;
+                        busylight.DPI_Triggertime = 250;
                         break;
                     default:
-                        busylight.DPI_Sensivity = (byte)2;
-                        busylight.DPI_Triggertime = (byte)250;
+                        busylight.DPI_Sensivity = 2;
+                        busylight.DPI_Triggertime = 250;
                         break;
                 }
             }

@@ -106,7 +106,7 @@ namespace Zentadex
         public MSGraphClient()
         {
             randomobject = new Random();
-            networkChangedLock = false;
+            networkAvailable = false;
             tmrGraphRecover = new System.Timers.Timer();
             tmrGraphRecover.Elapsed += tmrGraphRecover_Tick;
             Logger.WriteLine("MSGraphClient: Client initialized.");
@@ -615,9 +615,7 @@ namespace Zentadex
         {
             get
             {
-                bool write = false;
-                var retval = Registry.GetStringArray("GraphApiScopes", new string[] { "user.read", "presence.read" }, out write);
-                return retval;
+                return Registry.GetStringArray("GraphApiScopes", new string[] { "user.read", "presence.read" }, out _);
             }
         }
 
@@ -636,15 +634,14 @@ namespace Zentadex
         }
         public bool NetworkAvailable
         {
-            // networkChangedLock simply holds the last known network state.
-            get => networkChangedLock;
+            get => networkAvailable;
             set
             {
                 // Only real transitions start or stop the integration, so repeated notifications
                 // of the same state do nothing.
-                if (value == networkChangedLock)
+                if (value == networkAvailable)
                     return;
-                networkChangedLock = value;
+                networkAvailable = value;
                 if (!startupCompleted)
                 {
                     Logger.WriteLine("MSGraphClient.NetworkChanged: startup not finished");
@@ -660,7 +657,7 @@ namespace Zentadex
                 }
             }
         }
-        private bool networkChangedLock;
+        private bool networkAvailable;
         private bool startupCompleted;
 
     }

@@ -62,7 +62,7 @@ namespace Zentadex
     /// DisableMouseHook registry value is nonzero, MissedCallNotification is written as 0, which
     /// also turns the menu to Off.
     /// </summary>
-    bool MissedSignalling { get { return BusyLight.MissedSignalling; } set { if (value && BusyLight.MissedSignalling) return; BusyLight.MissedSignalling = value; if (value) { if (Registry.GetDwordValue("DisableMouseHook", (int)0) == 0) { HookManager.MouseMove += HookManager_MouseMove; if (!HookManager.MouseMoveOK) { Logger.WriteLine("Disabling Missed Call Information due to problems registering MouseMove."); SetMissedCallNotification(false); } } else { Logger.WriteLine("Disabling Missed Call Information due to registry setting."); SetMissedCallNotification(false); } } else { try { HookManager.MouseMove -= HookManager_MouseMove; } catch (Exception ex) { Logger.WriteLine("Exception on unsubscribing Mouse Events: " + ex?.ToString()); } } } }
+    bool MissedSignalling { get { return BusyLight.MissedSignalling; } set { if (value && BusyLight.MissedSignalling) return; BusyLight.MissedSignalling = value; if (value) { if (Registry.GetDwordValue("DisableMouseHook", 0) == 0) { HookManager.MouseMove += HookManager_MouseMove; if (!HookManager.MouseMoveOK) { Logger.WriteLine("Disabling Missed Call Information due to problems registering MouseMove."); SetMissedCallNotification(false); } } else { Logger.WriteLine("Disabling Missed Call Information due to registry setting."); SetMissedCallNotification(false); } } else { try { HookManager.MouseMove -= HookManager_MouseMove; } catch (Exception ex) { Logger.WriteLine("Exception on unsubscribing Mouse Events: " + ex?.ToString()); } } } }
 
     OfficeIMClient IMClientClient = null;
     daldebexGUIClient guiClient = null;
@@ -169,9 +169,6 @@ namespace Zentadex
       if (obj)
       {
         Busylight_SMSCommand();
-      }
-      else
-      {
       }
     }
 
@@ -1311,7 +1308,7 @@ namespace Zentadex
         return;
       }
 
-      bool smsEnabled = Registry.GetDwordValue("Teams_SMS_Enabled", (int)0) > 0;
+      bool smsEnabled = Registry.GetDwordValue("Teams_SMS_Enabled", 0) > 0;
       if (smsEnabled)
       {
         TextSignalling = true;
@@ -1329,7 +1326,7 @@ namespace Zentadex
       }
 
 
-      var value = Registry.GetDwordValue("MissedCallNotification", (int)1);
+      var value = Registry.GetDwordValue("MissedCallNotification", 1);
       if (value > 0)
       {
         Logger.WriteLine("Busylight_IM called, MissedCallNotification enabled.");
@@ -1498,7 +1495,7 @@ namespace Zentadex
 
     private void SetSoundChecked()
     {
-      var value = Registry.GetDwordValue("SoundClip", (int)1, out bool istenanted);
+      var value = Registry.GetDwordValue("SoundClip", 1, out bool istenanted);
 
       // The registry integer is cast straight to the enum. A value matching no clip leaves every
       // item unchecked.
@@ -1557,7 +1554,7 @@ namespace Zentadex
 
     private void SetMCNChecked()
     {
-      var value = Registry.GetDwordValue("MissedCallNotification", (int)1, out bool istenanted) == 1;
+      var value = Registry.GetDwordValue("MissedCallNotification", 1, out bool istenanted) == 1;
       tsmiNotificationOn.Checked = value;
       tsmiNotificationOff.Checked = !value;
 
