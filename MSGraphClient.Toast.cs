@@ -8,7 +8,7 @@ namespace Zentadex
         /// Tells the user that Graph keeps refusing requests at the slowest poll rate, so presence
         /// now follows with a delay.
         /// </summary>
-        private void ShowNotifyToast2()
+        private void ShowGraphLimitationToast()
         {
             new ToastContentBuilder()
                 .AddText(LocalizationUtil.GetLocString(LocalizationUtil.LocString.Software_found_header))

@@ -152,8 +152,7 @@ namespace Zentadex
         {
             // Picks a recovery interval between 3,600,000 and 7,200,000 ms (one to two hours).
             // Both fit in int, which Timer.Interval requires.
-            int RandomMinutes = randomobject.Next((int)TimeSpan.FromHours(1).TotalMilliseconds, (int)TimeSpan.FromHours(2).TotalMilliseconds);
-            tmrGraphRecover.Interval = RandomMinutes;
+            tmrGraphRecover.Interval = randomobject.Next((int)TimeSpan.FromHours(1).TotalMilliseconds, (int)TimeSpan.FromHours(2).TotalMilliseconds);
             tmrGraphRecover.Enabled = true;
         }
         private void startTokenRefreshTimer()
@@ -302,10 +301,10 @@ namespace Zentadex
                 // accounts stored by earlier runs.
                 TokenCacheHelper.EnableSerialization(_clientApp.UserTokenCache);
             }
-            catch (Exception parent)
+            catch (Exception ex)
             {
-                onError?.Invoke(0, 0, parent.Message);
-                Logger.WriteLine("MSGraphClient.startIntegration: exception: " + parent.ToString());
+                onError?.Invoke(0, 0, ex.Message);
+                Logger.WriteLine("MSGraphClient.startIntegration: exception: " + ex.ToString());
                 return false;
             }
             Logger.WriteLine("MSGraphClient.buildMsalApp: success");
@@ -362,7 +361,7 @@ namespace Zentadex
                     if (!config.MSGraphLimitationToastShown)
                     {
                         config.MSGraphLimitationToastShown = true;
-                        ShowNotifyToast2();
+                        ShowGraphLimitationToast();
                     }
                     // unable to poll more aggressively. show Toast     
                     break;
@@ -557,7 +556,7 @@ namespace Zentadex
             catch (MsalUiRequiredException ex)
             {
                 Logger.WriteLine("MSGraphClient.GetToken: MsalUiRequiredException: " + ex.Message);
-                bool useEmbeddedView = (Registry.GetDwordValue("UseEmbeddedWebview", 0) > 0 ? true : false);
+                bool useEmbeddedView = Registry.GetDwordValue("UseEmbeddedWebview", 0) > 0;
                 try
                 {
                     // Interactive sign-in runs only when silent sign-in needs the user; ex.Claims

@@ -1479,7 +1479,7 @@ namespace Zentadex
     {
       int value = Registry.GetDwordValue("MuteOnAway", 0, out bool istenanted);
 
-      tsmiMuteOnAway.Checked = value > 0 ? true : false;
+      tsmiMuteOnAway.Checked = value > 0;
       // When the out flag is set the item still shows the value but cannot be changed.
       tsmiMuteOnAway.Enabled = !istenanted;
     }
