@@ -67,7 +67,7 @@ namespace Zentadex
     OfficeIMClient IMClientClient = null;
     daldebexGUIClient guiClient = null;
     MSGraphClient graphClient = null;
-    frmTeamsSettings frt = null;
+    frmTeamsSettings teamsSettingsForm = null;
 
     private BackgroundWorker backgroundWorker2;
     private BackgroundWorker backgroundWorker1;
@@ -522,13 +522,13 @@ namespace Zentadex
       if (!CheckTeamsConfig())
       {
         Logger.WriteLine("InitIMClientV2: Teams config not right, DefaultIMApp = " + OfficeIMClient.DefaultIMApp);
-        // Send blocks this method until the settings dialog closes. frt is non-null only while the
+        // Send blocks this method until the settings dialog closes. teamsSettingsForm is non-null only while the
         // dialog is open, which lets tsmiServerSide_Click close it from the menu.
         syncContext.Send((_) =>
         {
-          frt = new frmTeamsSettings();
-          frt.ShowDialog();
-          frt = null;
+          teamsSettingsForm = new frmTeamsSettings();
+          teamsSettingsForm.ShowDialog();
+          teamsSettingsForm = null;
         }, null);
         // Unless Graph mode is on by the time the dialog closes, the program exits, because no
         // presence source can run.
@@ -1761,10 +1761,10 @@ namespace Zentadex
           tsmiBrightnessLowa.Text = resources.GetString("tsmiBrightnessLow.Text");
           tsmiBrightnessExtraLowa.Text = resources.GetString("tsmiBrightnessExtraLow.Text");
 
-          tsmiBrightnessHigha.Name = "tsmiBrigghtnessItemHigh" + device.Item2;
-          tsmiBrightnessNormala.Name = "tsmiBrigghtnessItemNormal" + device.Item2;
-          tsmiBrightnessLowa.Name = "tsmiBrigghtnessItemLow" + device.Item2;
-          tsmiBrightnessExtraLowa.Name = "tsmiBrigghtnessItemExtraLow" + device.Item2;
+          tsmiBrightnessHigha.Name = "tsmiBrightnessItemHigh" + device.Item2;
+          tsmiBrightnessNormala.Name = "tsmiBrightnessItemNormal" + device.Item2;
+          tsmiBrightnessLowa.Name = "tsmiBrightnessItemLow" + device.Item2;
+          tsmiBrightnessExtraLowa.Name = "tsmiBrightnessItemExtraLow" + device.Item2;
 
           tsmiBrightnessHigha.Click += tsmiBrightnessHigh_Click;
           tsmiBrightnessNormala.Click += tsmiBrightnessNormal_Click;
@@ -1790,7 +1790,7 @@ namespace Zentadex
       }
       else
       {
-        tsmiBrightness.DropDown = (System.Windows.Forms.ToolStripDropDown)this.cmsBrightness;
+        tsmiBrightness.DropDown = this.cmsBrightness;
       }
     }
 
@@ -2090,8 +2090,8 @@ namespace Zentadex
 
       // The settings dialog from InitIMClientV2 may still be open. Closing it lets that method
       // return before the clients are rebuilt.
-      if (frt != null)
-        syncContext.Post((_) => frt.Close(), null);
+      if (teamsSettingsForm != null)
+        syncContext.Post((_) => teamsSettingsForm.Close(), null);
 
       reinitializeClients();
     }
@@ -2330,7 +2330,7 @@ namespace Zentadex
       SetIMAlert(true, true);
     }
 
-    private void fsmiIMFlash_Click(object sender, EventArgs e)
+    private void tsmiIMFlash_Click(object sender, EventArgs e)
     {
       SetIMAlert(true, false);
     }
@@ -3057,7 +3057,7 @@ namespace Zentadex
       // 
       this.tsmiIMFlash.Name = "tsmiIMFlash";
       resources.ApplyResources(this.tsmiIMFlash, "tsmiIMFlash");
-      this.tsmiIMFlash.Click += new System.EventHandler(this.fsmiIMFlash_Click);
+      this.tsmiIMFlash.Click += new System.EventHandler(this.tsmiIMFlash_Click);
       // 
       // tsmiIMFlashAndSound
       // 
