@@ -486,16 +486,16 @@ namespace Zentadex
     /// </summary>
     private BusylightColor ReadColorFromRegistry(string section, int red_default, int green_default, int blue_default, out bool isReadonly)
     {
-      bool rs, bls, ble;
+      bool redReadonly, greenReadonly, blueReadonly;
       BusylightColor color = new BusylightColor()
       {
-        RedRgbValue = Registry.GetDwordValue(section, "Red", red_default, out rs),
-        GreenRgbValue = Registry.GetDwordValue(section, "Green", green_default, out bls),
-        BlueRgbValue = Registry.GetDwordValue(section, "Blue", blue_default, out ble)
+        RedRgbValue = Registry.GetDwordValue(section, "Red", red_default, out redReadonly),
+        GreenRgbValue = Registry.GetDwordValue(section, "Green", green_default, out greenReadonly),
+        BlueRgbValue = Registry.GetDwordValue(section, "Blue", blue_default, out blueReadonly)
       };
       // One locked channel marks the whole colour read-only, for example Red locked with Green and
       // Blue free.
-      isReadonly = ble || rs || bls;
+      isReadonly = blueReadonly || redReadonly || greenReadonly;
       FixBLColor_MaxRGBValues(color);
       return color;
     }
