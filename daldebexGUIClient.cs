@@ -148,13 +148,12 @@ namespace Zentadex
         public void Stop ()
         {
             Logger.WriteLine("daldebexGUIClient.Stop: called");
-            int never = -1;
 
             if (GUITimer != null)
             {
                 // Stops the timer without disposing it. A callback that is already running may
                 // still finish.
-                GUITimer.Change(never, never);
+                GUITimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
                 GUITimer = null;
             }
             else
@@ -164,7 +163,7 @@ namespace Zentadex
 
             if (GCTimer != null)
             {
-                GCTimer.Change(never, never);
+                GCTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
                 GCTimer = null;
             }
             else

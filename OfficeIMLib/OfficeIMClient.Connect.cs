@@ -14,7 +14,7 @@ namespace OfficeIMLib
             // CheckCOMInterface accepted version 15 or, failing that, 14.
             string version = IMClient.GetAuthenticationInfo("15.0.0.0") == "<authenticationinfo>" ? "15.0.0.0" : "14.0.0.0";
             lyncClient = (LyncClient)IMClient.GetInterface(version, OIInterface.oiInterfaceILyncClient);
-            IMClient.OnShuttingDown += IMCLient_OnShuttingDown;
+            IMClient.OnShuttingDown += IMClient_OnShuttingDown;
             lyncClient.OnNotificationReceived += LyncClient_OnNotificationReceived;
             lyncClient.ConversationManager.OnConversationAdded += ConversationManager_OnConversationAdded;
 
@@ -56,7 +56,7 @@ namespace OfficeIMLib
             }
             if (IMClient != null)
             {
-                IMClient.OnShuttingDown -= IMCLient_OnShuttingDown;
+                IMClient.OnShuttingDown -= IMClient_OnShuttingDown;
                 IMClient = null;
             }
         }

@@ -291,7 +291,7 @@ namespace OfficeIMLib
                 var pr = GetCurrentPresenceStatus(informationTypes);
                 if (onPresenceChanged != null)
                 {
-                    onPresenceChanged((int)pr.Item1, pr.Item2);
+                    onPresenceChanged(pr.Item1, pr.Item2);
                 }
             }
             catch (Exception ex)
@@ -432,9 +432,8 @@ namespace OfficeIMLib
 
         internal static bool IsUpAndRunning(string SelectedIM)
         {
-            object value = OfficeIMClient.UpAndRunning(SelectedIM);
             // Only the value 2 counts as up and running.
-            return (value != null && (int)value == 2);
+            return UpAndRunning(SelectedIM) == 2;
         }
 
         internal static int UpAndRunning(string SelectedIM)
@@ -446,7 +445,7 @@ namespace OfficeIMLib
 
         #endregion
 
-        private void IMCLient_OnShuttingDown()
+        private void IMClient_OnShuttingDown()
         {
             // Subscribers get -1 first, then the client is restarted through Stop and Start.
             if (onPresenceChanged != null)
