@@ -26,7 +26,7 @@ namespace Zentadex
             this.txtDefaultIMP = new System.Windows.Forms.TextBox();
             this.btnClose = new System.Windows.Forms.Button();
             this.dgvProviders = new System.Windows.Forms.DataGridView();
-            this.refreshtimertimer = new System.Windows.Forms.Timer(this.components);
+            this.refreshTimer = new System.Windows.Forms.Timer(this.components);
             this.clmName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.clmActive = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.TitleBarContainer.SuspendLayout();
@@ -142,10 +142,10 @@ namespace Zentadex
             this.dgvProviders.Size = new System.Drawing.Size(347, 205);
             this.dgvProviders.TabIndex = 6;
             // 
-            // refreshtimertimer
+            // refreshTimer
             // 
-            this.refreshtimertimer.Interval = 500;
-            this.refreshtimertimer.Tick += new System.EventHandler(this.refreshtimertimer_Tick);
+            this.refreshTimer.Interval = 500;
+            this.refreshTimer.Tick += new System.EventHandler(this.refreshTimer_Tick);
             // 
             // clmName
             // 
@@ -195,7 +195,7 @@ namespace Zentadex
         private System.Windows.Forms.TextBox txtDefaultIMP;
         private System.Windows.Forms.Button btnClose;
         private System.Windows.Forms.DataGridView dgvProviders;
-        private System.Windows.Forms.Timer refreshtimertimer;
+        private System.Windows.Forms.Timer refreshTimer;
         private System.Windows.Forms.DataGridViewTextBoxColumn clmName;
         private System.Windows.Forms.DataGridViewTextBoxColumn clmActive;
     }

@@ -192,19 +192,19 @@ namespace Zentadex
         /// </summary>
         private void frmShowConfigDetails_Shown(object sender, EventArgs e)
         {
-            refreshtimertimer.Start();
+            refreshTimer.Start();
         }
 
         private void frmShowConfigDetails_FormClosing(object sender, FormClosingEventArgs e)
         {
-            refreshtimertimer.Stop();
+            refreshTimer.Stop();
         }
 
         /// <summary>
         /// Each tick binds a fresh list. The grid columns read the properties "name" and
         /// "upandrunning", so IMProvider must keep those names.
         /// </summary>
-        private void refreshtimertimer_Tick(object sender, EventArgs e)
+        private void refreshTimer_Tick(object sender, EventArgs e)
         {
             providerlist = IMProvider.ReadIMProviders();
             this.dgvProviders.DataSource = providerlist;
