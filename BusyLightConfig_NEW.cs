@@ -7,7 +7,7 @@ namespace Zentadex
     sealed class BusyLightConfig_NEW : BusyLightConfigBase
     {
         private static readonly BusyLightConfig_NEW _instance = new BusyLightConfig_NEW();
-        public new static BusyLightConfig_NEW Instance
+        public static BusyLightConfig_NEW Instance
         {
             get
             {

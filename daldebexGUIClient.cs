@@ -116,7 +116,6 @@ namespace Zentadex
         /// new client is created.
         /// </summary>
         private BusyLightConfig_NEW config = BusyLightConfig_NEW.Instance;
-        private bool unknownKeyNoticeShown = false;
         private bool newTeamsWasRunning = false;
         private bool isTeamsRunning = false;
         private PresenceStates lastPresenceState = PresenceStates.unknown;
