@@ -259,7 +259,7 @@ namespace Zentadex
         /// Maps a UI setting to DPI sensitivity and trigger time: 0 gives 2/250, 1 gives 5/85 and 2
         /// gives 3/250. Any other value falls back to the same pair as 0.
         /// </summary>
-        internal int KundoboxSensivity
+        internal int KuandoboxSensitivity
         {
             set
             {
@@ -323,13 +323,13 @@ namespace Zentadex
         {
             get
             {
-                bool unknown_device_found = false;
+                bool modern_device_found = false;
                 IBusylightDevice[] bls = busylight.GetAttachedBusylightDeviceList();
                 foreach (IBusylightDevice device in bls)
                 {
-                    if (!string.IsNullOrEmpty(device.UniqueID)) unknown_device_found = true;
+                    if (!string.IsNullOrEmpty(device.UniqueID)) modern_device_found = true;
                 }
-                return (bls.Length > 1) & (unknown_device_found);
+                return (bls.Length > 1) & (modern_device_found);
             }
         }
         /// <summary>
@@ -392,12 +392,12 @@ namespace Zentadex
         /// <summary>
         /// Internal helper function to calculate the divisions for dimming HUE-Colors
         /// </summary>
-        internal BusylightColor BrightnessConvertHelper(BusylightColor color, int diverter)
+        internal BusylightColor BrightnessConvertHelper(BusylightColor color, int divisor)
         {
             BusylightColor result = new BusylightColor();
-            result.RedRgbValue = color.RedRgbValue / diverter;
-            result.GreenRgbValue = color.GreenRgbValue / diverter;
-            result.BlueRgbValue = color.BlueRgbValue / diverter;
+            result.RedRgbValue = color.RedRgbValue / divisor;
+            result.GreenRgbValue = color.GreenRgbValue / divisor;
+            result.BlueRgbValue = color.BlueRgbValue / divisor;
             return result;
         }
 
@@ -448,8 +448,8 @@ namespace Zentadex
             if (MultipleModernDevicesConnected)
             {
                 BusylightBrightness default_brightness = Config.GetDefaultBrightness(out bool _);
-                var DevicecColorlist = new List<BusylightDeviceColor>();
-                var DevicecColorlistbase = new List<BusylightDeviceColor>();
+                var DeviceColorlist = new List<BusylightDeviceColor>();
+                var DeviceColorlistbase = new List<BusylightDeviceColor>();
                 IBusylightDevice[] bls = busylight.GetAttachedBusylightDeviceList();
                 BusylightColor dfcolor = AdjustColorBrightness(blink);
                 BusylightColor dfcolorbase = AdjustColorBrightness(baseColor);
@@ -464,20 +464,20 @@ namespace Zentadex
                         color = AdjustColorBrightness(blink, Brightness: brightness);
                         colorbase = AdjustColorBrightness(baseColor, Brightness: brightness);
 
-                        DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = color });
-                        DevicecColorlistbase.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = colorbase });
+                        DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = color });
+                        DeviceColorlistbase.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = colorbase });
                     }
                 }
                 // The default entries use the global brightness. Identified devices get colors
                 // dimmed by their own configured brightness, which falls back to the default
                 // brightness.
-                DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
-                DevicecColorlistbase.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolorbase });
+                DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
+                DeviceColorlistbase.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolorbase });
 
                 if (BusyLightConfig.PulsingEnabled)
-                    busylight.ColorWithFlash(DevicecColorlistbase, DevicecColorlist, eventName);
+                    busylight.ColorWithFlash(DeviceColorlistbase, DeviceColorlist, eventName);
                 else
-                    busylight.Light(DevicecColorlist, eventName);
+                    busylight.Light(DeviceColorlist, eventName);
             }
             else
             {
@@ -517,8 +517,8 @@ namespace Zentadex
                         };
                         if (MultipleModernDevicesConnected)
                         {
-                            var DevicecColorlist = new List<BusylightDeviceColor>();
-                            var DevicecVolumelist = new List<BusylightDeviceVolume>();
+                            var DeviceColorlist = new List<BusylightDeviceColor>();
+                            var DeviceVolumelist = new List<BusylightDeviceVolume>();
                             IBusylightDevice[] bls = busylight.GetAttachedBusylightDeviceList();
                             BusylightColor dfcolor = AdjustColorBrightness(alert);
 
@@ -529,12 +529,12 @@ namespace Zentadex
                                 {
                                     BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness,out bool _);
                                     color = AdjustColorBrightness(alert, Brightness: brightness);
-                                    DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = color });
+                                    DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = color });
 
                                 }
                             }
 
-                            DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
+                            DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
 
                             // Per-device volumes below are compared against 0, since volume only
                             // takes the configured default after the loop. A device is therefore
@@ -552,18 +552,18 @@ namespace Zentadex
                                         {
                                             BusylightVolume device_volume = Config.GetDeviceVolume(device.UniqueID, volume, out bool _);
                                             if (device_volume != volume)
-                                                DevicecVolumelist.Add(new BusylightDeviceVolume { uniqueid=device.UniqueID, busylightVolume=device_volume });
+                                                DeviceVolumelist.Add(new BusylightDeviceVolume { uniqueid=device.UniqueID, busylightVolume=device_volume });
                                         }
                                     }
                                     volume = Config.GetDefaultVolume(out bool _);
                                 }
                             }
-                            DevicecVolumelist.Add(new BusylightDeviceVolume { uniqueid = string.Empty, busylightVolume = volume });
+                            DeviceVolumelist.Add(new BusylightDeviceVolume { uniqueid = string.Empty, busylightVolume = volume });
 
                             if (BusyLightConfig.PulsingEnabled)
-                                busylight.Jingle(DevicecColorlist, BusylightJingleClip.OneNote, DevicecVolumelist, "New IM");
+                                busylight.Jingle(DeviceColorlist, BusylightJingleClip.OneNote, DeviceVolumelist, "New IM");
                             else
-                                busylight.JingleWithSolidColor(DevicecColorlist, BusylightJingleClip.OneNote, DevicecVolumelist, "New IM");
+                                busylight.JingleWithSolidColor(DeviceColorlist, BusylightJingleClip.OneNote, DeviceVolumelist, "New IM");
                         }
                         else
                         {
@@ -623,8 +623,8 @@ namespace Zentadex
 
                     if (MultipleModernDevicesConnected)
                     {
-                        var DevicecColorlist = new List<BusylightDeviceColor>();
-                        var DevicecVolumelist = new List<BusylightDeviceVolume>();
+                        var DeviceColorlist = new List<BusylightDeviceColor>();
+                        var DeviceVolumelist = new List<BusylightDeviceVolume>();
                         IBusylightDevice[] bls = busylight.GetAttachedBusylightDeviceList();
                         BusylightColor dfcolor = AdjustColorBrightness(color);
                         BusylightBrightness default_brightness = Config.GetDefaultBrightness(out bool _);
@@ -636,14 +636,14 @@ namespace Zentadex
                             {
                                 BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness, out bool _);
                                 device_color = AdjustColorBrightness(color, Brightness: brightness);
-                                DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
+                                DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
                             }
                         }
 
                         // Devices with a UniqueID get their own entry first. The final entry with
                         // an empty uniqueid carries the default-brightness color and applies to
                         // every device not listed, including those without an ID.
-                        DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
+                        DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
 
                         // Only devices whose configured volume differs from the default are listed
                         // individually. Everyone else uses the trailing empty-uniqueid default
@@ -657,23 +657,23 @@ namespace Zentadex
                                 {
                                     BusylightVolume device_volume = Config.GetDeviceVolume(device.UniqueID, volume, out bool _);
                                     if (device_volume!=volume)
-                                        DevicecVolumelist.Add(new BusylightDeviceVolume { uniqueid=device.UniqueID, busylightVolume=device_volume });
+                                        DeviceVolumelist.Add(new BusylightDeviceVolume { uniqueid=device.UniqueID, busylightVolume=device_volume });
                                 }
                             }
-                            DevicecVolumelist.Add(new BusylightDeviceVolume { uniqueid = string.Empty, busylightVolume = volume });
+                            DeviceVolumelist.Add(new BusylightDeviceVolume { uniqueid = string.Empty, busylightVolume = volume });
                         }
                         else
                         {
                             // When muted, a single default entry of 0 silences every device,
                             // because no per-device overrides are added.
-                            DevicecVolumelist.Add(new BusylightDeviceVolume { uniqueid = string.Empty, busylightVolume = 0 });
+                            DeviceVolumelist.Add(new BusylightDeviceVolume { uniqueid = string.Empty, busylightVolume = 0 });
                         }
                         if (BusyLightConfig.PulsingEnabled)
                         {
                             if (maxringinglength == 0)
-                                busylight.Alert(DevicecColorlist, soundclip, DevicecVolumelist, "Call Alert", true);
+                                busylight.Alert(DeviceColorlist, soundclip, DeviceVolumelist, "Call Alert", true);
                             else
-                                busylight.Alert2(DevicecColorlist, soundclip, DevicecVolumelist, (byte)maxringinglength, "Call Alert", true);
+                                busylight.Alert2(DeviceColorlist, soundclip, DeviceVolumelist, (byte)maxringinglength, "Call Alert", true);
                         }
                         else
                         {
@@ -681,9 +681,9 @@ namespace Zentadex
                             // the computed maxringinglength. Only zero versus non-zero of the
                             // registry value matters here.
                             if (maxringinglength ==0)
-                                busylight.AlertSolid(DevicecColorlist, soundclip, DevicecVolumelist, "Call Alert", true);
+                                busylight.AlertSolid(DeviceColorlist, soundclip, DeviceVolumelist, "Call Alert", true);
                             else
-                                busylight.AlertSolidSpecificTime(DevicecColorlist, soundclip, DevicecVolumelist, 40, "Call Alert", true);
+                                busylight.AlertSolidSpecificTime(DeviceColorlist, soundclip, DeviceVolumelist, 40, "Call Alert", true);
                         }
                     }
                     else
@@ -727,7 +727,7 @@ namespace Zentadex
                 if (MultipleModernDevicesConnected)
                 {
                     var DevicePulseSequencelist = new List<DevicePulseSequence>();
-                    var DevicecColorlist = new List<BusylightDeviceColor>();
+                    var DeviceColorlist = new List<BusylightDeviceColor>();
                     IBusylightDevice[] bls = busylight.GetAttachedBusylightDeviceList();
                     BusylightColor dfcolor = AdjustColorBrightness(color);
                     BusylightBrightness default_brightness = Config.GetDefaultBrightness(out bool _);
@@ -742,12 +742,12 @@ namespace Zentadex
                             // This pulse sequence list is built per device but is not passed to
                             // Pulse below; only the color list is sent.
                             DevicePulseSequencelist.Add(new DevicePulseSequence { uniqueid = device.UniqueID, sequence = GetPulsePattern(device_color) });
-                            DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
+                            DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
                         }
                     }
 
                     DevicePulseSequencelist.Add(new DevicePulseSequence { uniqueid = string.Empty, sequence = GetPulsePattern(dfcolor) });
-                    DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
+                    DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
 
                     if (BusyLightConfig.PulsingEnabled)
                     {
@@ -756,13 +756,13 @@ namespace Zentadex
                         // the alert priority. Any path that skips the restore would leave later
                         // presence pulses classified as alerts.
                         busylight.PulseEventType = "Alert";
-                        busylight.Pulse(DevicecColorlist, "Call Alert");
+                        busylight.Pulse(DeviceColorlist, "Call Alert");
                         busylight.PulseEventType = "Presence";
                     }
                     else
                     {
                         busylight.LightEventType = "Alert";
-                        busylight.Light(DevicecColorlist, "Call Alert");
+                        busylight.Light(DeviceColorlist, "Call Alert");
                         busylight.LightEventType = "Presence";
                     }
                 }
@@ -801,9 +801,9 @@ namespace Zentadex
 
             if (MultipleModernDevicesConnected)
             {
-                var DevicecColorlist = new List<BusylightDeviceColor>();
-                var DevicecColorlistbase = new List<BusylightDeviceColor>();
-                var DevicecVolumelist = new List<BusylightDeviceVolume>();
+                var DeviceColorlist = new List<BusylightDeviceColor>();
+                var DeviceColorlistbase = new List<BusylightDeviceColor>();
+                var DeviceVolumelist = new List<BusylightDeviceVolume>();
                 IBusylightDevice[] bls = busylight.GetAttachedBusylightDeviceList();
                 BusylightColor dfcolor = AdjustColorBrightness(color);
                 BusylightBrightness default_brightness = Config.GetDefaultBrightness(out bool _);
@@ -816,47 +816,47 @@ namespace Zentadex
                     {
                         BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness, out bool _);
                         device_color = AdjustColorBrightness(color, Brightness: brightness);
-                        DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
+                        DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
 
                         device_basecolor = AdjustColorBrightness(BusylightColor.Blue, Brightness: brightness);
-                        DevicecColorlistbase.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_basecolor });
+                        DeviceColorlistbase.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_basecolor });
 
                         BusylightVolume device_volume = Config.GetDeviceVolume(device.UniqueID, volume, out bool _);
                         if (device_volume != volume)
-                            DevicecVolumelist.Add(new BusylightDeviceVolume { uniqueid = device.UniqueID, busylightVolume = device_volume });
+                            DeviceVolumelist.Add(new BusylightDeviceVolume { uniqueid = device.UniqueID, busylightVolume = device_volume });
                     }
                 }
 
-                DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
-                DevicecColorlistbase.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = basecolor });
-                DevicecVolumelist.Add(new BusylightDeviceVolume { uniqueid = string.Empty, busylightVolume = volume });
+                DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
+                DeviceColorlistbase.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = basecolor });
+                DeviceVolumelist.Add(new BusylightDeviceVolume { uniqueid = string.Empty, busylightVolume = volume });
 
                 // The command comparison is case-insensitive. An unrecognised command does nothing
                 // at all: no light and no sound.
                 switch (command.ToLower())
                 {
                     case "alert":
-                        busylight.Alert(DevicecColorlist, soundclip, DevicecVolumelist, "Text", false);
+                        busylight.Alert(DeviceColorlist, soundclip, DeviceVolumelist, "Text", false);
                         break;
                     case "light":
                         // As with the silent ring, the event type is flipped to "Alert" just
                         // around this call and then restored to "Presence".
                         busylight.LightEventType = "Alert";
-                        busylight.Light(DevicecColorlist, "Text");
+                        busylight.Light(DeviceColorlist, "Text");
                         busylight.LightEventType = "Presence";
                         break;
                     case "blink":
                         // Blink is called with the fixed values 10 and 10 for both the
                         // single-device and multi-device paths.
-                        busylight.Blink(DevicecColorlist, 10, 10, "Text");
+                        busylight.Blink(DeviceColorlist, 10, 10, "Text");
                         break;
                     case "pulse":
                         busylight.PulseEventType = "Alert";
-                        busylight.Pulse(DevicecColorlist, "Text");
+                        busylight.Pulse(DeviceColorlist, "Text");
                         busylight.PulseEventType = "Presence";
                         break;
                     case "colorwithflash":
-                        busylight.ColorWithFlash(DevicecColorlistbase, DevicecColorlist, "Text");
+                        busylight.ColorWithFlash(DeviceColorlistbase, DeviceColorlist, "Text");
                         break;
                     default:
                         break;
@@ -968,7 +968,7 @@ namespace Zentadex
                     }
                     else
                     {
-                        var DevicecColorlist = new List<BusylightDeviceColor>();
+                        var DeviceColorlist = new List<BusylightDeviceColor>();
                         IBusylightDevice[] bls = busylight.GetAttachedBusylightDeviceList();
                         BusylightBrightness default_brightness = Config.GetDefaultBrightness(out bool _);
 
@@ -978,12 +978,12 @@ namespace Zentadex
                             {
                                 BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness, out bool _);
                                 BusylightColor device_color = AdjustColorBrightness(rawcolor, Brightness: brightness);
-                                DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
+                                DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
                             }
                         }
 
-                        DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = color });
-                        busylight.Light(DevicecColorlist, "Away");
+                        DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = color });
+                        busylight.Light(DeviceColorlist, "Away");
                     }
                 }
                 else
@@ -1021,7 +1021,7 @@ namespace Zentadex
                     }
                     else
                     {
-                        var DevicecColorlist = new List<BusylightDeviceColor>();
+                        var DeviceColorlist = new List<BusylightDeviceColor>();
                         IBusylightDevice[] bls = busylight.GetAttachedBusylightDeviceList();
                         BusylightBrightness default_brightness = Config.GetDefaultBrightness(out bool _);
 
@@ -1031,12 +1031,12 @@ namespace Zentadex
                             {
                                 BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness, out bool _);
                                 BusylightColor device_color = AdjustColorBrightness(rawcolor, Brightness: brightness);
-                                DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
+                                DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
                             }
                         }
 
-                        DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = color });
-                        busylight.Light(DevicecColorlist, "Busy");
+                        DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = color });
+                        busylight.Light(DeviceColorlist, "Busy");
                     }
                 }
                 else
@@ -1074,7 +1074,7 @@ namespace Zentadex
                     }
                     else
                     {
-                        var DevicecColorlist = new List<BusylightDeviceColor>();
+                        var DeviceColorlist = new List<BusylightDeviceColor>();
                         IBusylightDevice[] bls = busylight.GetAttachedBusylightDeviceList();
                         BusylightBrightness default_brightness = Config.GetDefaultBrightness(out bool _);
 
@@ -1084,12 +1084,12 @@ namespace Zentadex
                             {
                                 BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness, out bool _);
                                 BusylightColor device_color = AdjustColorBrightness(rawcolor, Brightness: brightness);
-                                DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
+                                DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
                             }
                         }
 
-                        DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = color });
-                        busylight.Light(DevicecColorlist, "Do-Not-Disturb");
+                        DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = color });
+                        busylight.Light(DeviceColorlist, "Do-Not-Disturb");
                     }
                 }
                 else
@@ -1128,7 +1128,7 @@ namespace Zentadex
                     }
                     else
                     {
-                        var DevicecColorlist = new List<BusylightDeviceColor>();
+                        var DeviceColorlist = new List<BusylightDeviceColor>();
                         IBusylightDevice[] bls = busylight.GetAttachedBusylightDeviceList();
                         BusylightBrightness default_brightness = Config.GetDefaultBrightness(out bool _);
 
@@ -1138,12 +1138,12 @@ namespace Zentadex
                             {
                                 BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness, out bool _);
                                 BusylightColor device_color = AdjustColorBrightness(rawcolor, Brightness: brightness);
-                                DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
+                                DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
                             }
                         }
 
-                        DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = color });
-                        busylight.Light(DevicecColorlist, variableName);
+                        DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = color });
+                        busylight.Light(DeviceColorlist, variableName);
                     }
                 }
                 else
@@ -1182,7 +1182,7 @@ namespace Zentadex
                     }
                     else
                     {
-                        var DevicecColorlist = new List<BusylightDeviceColor>();
+                        var DeviceColorlist = new List<BusylightDeviceColor>();
                         IBusylightDevice[] bls = busylight.GetAttachedBusylightDeviceList();
                         BusylightColor dfcolor = AdjustColorBrightness(color);
                         BusylightBrightness default_brightness = Config.GetDefaultBrightness(out bool _);
@@ -1194,12 +1194,12 @@ namespace Zentadex
                             {
                                 BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness, out bool _);
                                 device_color = AdjustColorBrightness(color, Brightness: brightness);
-                                DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
+                                DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
                             }
                         }
 
-                        DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
-                        busylight.Light(DevicecColorlist, "Available");
+                        DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
+                        busylight.Light(DeviceColorlist, "Available");
                     }
                 }
                 else
@@ -1245,7 +1245,7 @@ namespace Zentadex
                     }
                     else
                     {
-                        var DevicecColorlist = new List<BusylightDeviceColor>();
+                        var DeviceColorlist = new List<BusylightDeviceColor>();
                         IBusylightDevice[] bls = busylight.GetAttachedBusylightDeviceList();
                         BusylightColor dfcolor = AdjustColorBrightness(color);
                         BusylightBrightness default_brightness = Config.GetDefaultBrightness(out bool _);
@@ -1257,12 +1257,12 @@ namespace Zentadex
                             {
                                 BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness, out bool _);
                                 device_color = AdjustColorBrightness(color, Brightness: brightness);
-                                DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
+                                DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
                             }
                         }
 
-                        DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
-                        busylight.Light(DevicecColorlist, "On-The-Phone");
+                        DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
+                        busylight.Light(DeviceColorlist, "On-The-Phone");
                     }
                 }
                 else
@@ -1311,7 +1311,7 @@ namespace Zentadex
                 }
                 else if (MultipleModernDevicesConnected)
                 {
-                    var DevicecColorlist = new List<BusylightDeviceColor>();
+                    var DeviceColorlist = new List<BusylightDeviceColor>();
                     IBusylightDevice[] bls = busylight.GetAttachedBusylightDeviceList();
 
                     foreach (IBusylightDevice device in bls)
@@ -1321,12 +1321,12 @@ namespace Zentadex
                         {
                             BusylightBrightness brightness = Config.GetDeviceBrightness(device.UniqueID, default_brightness, out bool _);
                             device_color = AdjustColorBrightness(color, Brightness: brightness);
-                            DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
+                            DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = device.UniqueID, busylightColor = device_color });
                         }
                     }
 
-                    DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
-                    busylight.Light(DevicecColorlist, "In-A-Meeting");
+                    DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = dfcolor });
+                    busylight.Light(DeviceColorlist, "In-A-Meeting");
                 }
                 else
                 {
@@ -1372,19 +1372,19 @@ namespace Zentadex
                 // every device at the global volume.
                 if (MultipleModernDevicesConnected && !alldevices)
                 {
-                    var DevicecColorlist = new List<BusylightDeviceColor>();
-                    var DevicecVolumelist = new List<BusylightDeviceVolume>();
+                    var DeviceColorlist = new List<BusylightDeviceColor>();
+                    var DeviceVolumelist = new List<BusylightDeviceVolume>();
 
                     // Only the selected device gets its configured volume. The trailing default
                     // entry has volume 0, so other devices light red but stay silent.
                     if(!string.IsNullOrEmpty(serialno))
                     {
                         BusylightVolume device_volume = Config.GetDeviceVolume(serialno, (BusylightVolume)BusylightDefaults.default_volume, out bool _);
-                        DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = serialno, busylightColor = BusylightColor.Red });
-                        DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = BusylightColor.Red });
-                        DevicecVolumelist.Add(new BusylightDeviceVolume { uniqueid = serialno, busylightVolume = device_volume });
-                        DevicecVolumelist.Add(new BusylightDeviceVolume { uniqueid = string.Empty, busylightVolume = 0 });
-                        busylight.AlertAndReturn(DevicecColorlist, readyToPlay, DevicecVolumelist);
+                        DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = serialno, busylightColor = BusylightColor.Red });
+                        DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = BusylightColor.Red });
+                        DeviceVolumelist.Add(new BusylightDeviceVolume { uniqueid = serialno, busylightVolume = device_volume });
+                        DeviceVolumelist.Add(new BusylightDeviceVolume { uniqueid = string.Empty, busylightVolume = 0 });
+                        busylight.AlertAndReturn(DeviceColorlist, readyToPlay, DeviceVolumelist);
 
                         // Runs on a pool thread so the caller is not blocked. After 2 seconds it
                         // ends the "Test" alert and re-applies the presence that was active
@@ -1410,12 +1410,12 @@ namespace Zentadex
                                 // individually and only the default entry carries sound. The
                                 // result is that only devices without a UniqueID play the test
                                 // sound.
-                                DevicecVolumelist.Add(new BusylightDeviceVolume { uniqueid = device.UniqueID, busylightVolume = 0 });
+                                DeviceVolumelist.Add(new BusylightDeviceVolume { uniqueid = device.UniqueID, busylightVolume = 0 });
                             }
                         }
-                        DevicecVolumelist.Add(new BusylightDeviceVolume { uniqueid = string.Empty, busylightVolume = volume });
-                        DevicecColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = BusylightColor.Red });
-                        busylight.AlertAndReturn(DevicecColorlist, readyToPlay, DevicecVolumelist);
+                        DeviceVolumelist.Add(new BusylightDeviceVolume { uniqueid = string.Empty, busylightVolume = volume });
+                        DeviceColorlist.Add(new BusylightDeviceColor { uniqueid = string.Empty, busylightColor = BusylightColor.Red });
+                        busylight.AlertAndReturn(DeviceColorlist, readyToPlay, DeviceVolumelist);
 
                         System.Threading.Tasks.Task.Run(() =>
                         {
