@@ -1362,8 +1362,7 @@ namespace Zentadex
             Logger.WriteLine("Busylight.SetSoundCheck called");
             // The default clip here is 1, while Ringing and LogDefaultValues use 5 when SoundClip
             // is absent.
-            int soundClipCur = Registry.GetDwordValue("SoundClip", 1);
-            BusylightSoundClip readyToPlay = (BusylightSoundClip)soundClipCur;
+            BusylightSoundClip readyToPlay = (BusylightSoundClip)Registry.GetDwordValue("SoundClip", 1);
 
             if (playSound)
             {
